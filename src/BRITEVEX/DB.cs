@@ -1,0 +1,347 @@
+using System;
+using System.Data;
+using System.Data.OleDb;
+
+using System.Windows.Forms;
+using System.Web;
+
+using System.Collections;
+
+namespace BRITEVEX
+{
+   internal class DB
+    {
+       public static string GetURl()
+       {
+           BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
+           string path = WS.Url.Substring(0, WS.Url.LastIndexOf("/") + 1);
+           return path;
+       }
+       public static void DelFile(string filename) {
+           BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
+            WS.DelFile(filename);
+       }
+       public static void DelFile2(string filename)
+       {
+           BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
+           WS.DelFile2(filename);
+       }
+       
+       public static OleDbConnection GetConn()
+       {
+           string conn = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Application.StartupPath + "\\FENBETO.dat;Persist Security Info=False;Jet OLEDB:Database Password=YOUR_DB_PASSWORD";
+           OleDbConnection con = new OleDbConnection(conn);
+           return con;
+       }
+
+       public static DataTable GetSql(string sql)
+       {
+           if (Global.flag == "单机版")
+           {
+               OleDbConnection conn = GetConn();
+               try
+               {
+                   conn.Open();
+               }
+               catch
+               {
+                   MessageBox.Show("系统故障--数据访问失败:001", "提示");
+                   System.Environment.Exit(0);
+               }
+
+               OleDbDataAdapter da = new OleDbDataAdapter(sql, conn);
+               DataTable dtbl = new DataTable();
+               da.Fill(dtbl);
+               conn.Close();
+
+               return dtbl;
+
+           }
+           else if (Global.flag == "网络版")
+           {
+               BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
+               DataTable dt = WS.GetSql(sql);
+               return dt;
+           }
+           else
+               return null;
+       }
+       public static void ExecuteNonQuery(string sql)
+       {
+           if (Global.flag == "网络版")
+           {
+               BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
+               WS.ExecuteNonQuery(sql);
+           }
+
+           if (Global.flag == "单机版") {
+
+           OleDbConnection conn = GetConn();
+           conn.Open();
+           OleDbCommand cmd = new OleDbCommand(sql, conn);
+           cmd.ExecuteNonQuery();
+           conn.Close();
+           }
+       
+       }
+
+       public static void ExecuteNonQueryList(ArrayList a1)
+       {
+       
+
+           if (Global.flag == "网络版")
+           {
+               string[] b1 = new string[a1.Count];
+               b1 = (string[])a1.ToArray(System.Type.GetType("System.String"));
+               BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
+               WS.ExecuteNonQueryList(b1);
+           }
+           if (Global.flag == "单机版")
+           {
+               OleDbConnection conn = GetConn();
+               int myc = a1.Count;
+               OleDbCommand[] myOleCmd = new OleDbCommand[myc];
+
+               for (int i = 0; i < myc; i++)
+                   myOleCmd[i] = new OleDbCommand(a1[i].ToString(), conn);
+               try
+               {
+                   conn.Open();
+                   OleDbTransaction tran = conn.BeginTransaction();
+                   for (int i = 0; i < myc; i++)
+                       myOleCmd[i].Transaction = tran;
+
+                   for (int i = 0; i < myc; i++)
+                   {
+                       myOleCmd[i].ExecuteNonQuery();
+                   }                       
+                   tran.Commit();
+                   conn.Close();
+               }
+               catch (Exception er)
+               {
+                   conn.Close();
+                   MessageBox.Show(er.Message, "提示");
+                   throw;
+               }
+           }
+       }
+
+       public static string GetServerTime()
+       {
+           try
+           {
+               BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
+               return WS.GetServerTime();
+           }
+           catch
+           {
+               return "";
+           }
+       }
+
+       public static bool GetVIEW(string p1)
+       {
+           if (Global.flag == "网络版")
+           {
+               try
+               {
+                   GetSql("select top 1 * from " + p1);
+                   return true;
+               }
+               catch
+               {
+                   GetSql("select  top 1 * from b_menu");
+                   return false;
+               }
+           }
+           else if (Global.flag == "单机版")
+           {
+               OleDbConnection E = GetConn();
+               E.Open();
+               DataTable dt = E.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new Object[] { null, null, p1, "VIEW" });
+               E.Close();
+               if (dt.Rows.Count == 0)
+                   return false;
+               else
+                   return true;
+           }
+           return false;
+       }
+
+       public static bool GetTables(string p1)
+       {
+           if (Global.flag == "网络版")
+           {
+               try
+               {
+                   GetSql("select * from " + p1);
+                   return true;
+               }
+               catch
+               {
+                   GetSql("select * from b_menu");
+                   return false;
+               }
+           }
+           else if (Global.flag == "单机版")
+           {
+               OleDbConnection E = GetConn();
+               E.Open();
+               DataTable dt = E.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new Object[] { null, null, p1, "TABLE" });
+               E.Close();
+               if (dt.Rows.Count == 0)
+                   return false;
+               else
+                   return true;
+           }
+           return false;
+       }
+
+
+
+
+
+       public static bool checkField(string sTblName, string sFldName)
+       {
+           if (Global.flag == "网络版")
+           {
+               try
+               {
+                   GetSql("select " + sFldName + " from " + sTblName);
+                   return true;
+               }
+               catch
+               {
+                   GetSql("select * from b_menu");
+                   return false;
+               }
+           }
+           else if (Global.flag == "单机版")
+           {
+               bool bFind = false;
+               try
+               {
+                   DataTable dt;
+                   object[] r = new object[] { null, null, sTblName, sFldName };
+
+           OleDbConnection conn = GetConn();
+           conn.Open();
+           dt = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, r);
+
+                   if (dt.Rows.Count == 0)
+                   {
+                       bFind = false;
+                   }
+                   else
+           {
+                       bFind = true;
+                   }
+
+                   conn.Close();
+               }
+               catch (Exception exp)
+               {
+                   MessageBox.Show(exp.Message);
+           }
+               return bFind;
+           }
+           return false;
+           }
+
+       public static void addColumnToTable(string tableName, string fieldName, string dataType)
+           {
+
+           if (Global.flag == "网络版")
+           {
+               string strTmp = "alter table " + tableName + " add column " + fieldName + " " + dataType + ";";
+               ExecuteNonQuery(strTmp);
+           }
+
+           if (Global.flag == "单机版")
+           {
+
+               OleDbConnection conn = GetConn();
+
+               string strTmp = "alter table " + tableName + " add column " + fieldName + " " + dataType + ";";
+               OleDbCommand cmd = new OleDbCommand(strTmp, conn);
+               try
+               {
+           conn.Open();
+                   cmd.ExecuteNonQuery();
+              conn.Close();
+       }
+               catch (Exception exp)
+               {
+                   MessageBox.Show(exp.Message);
+                   MessageBox.Show("向数据库中的" + tableName + "表添加字段" + fieldName + "失败");
+               }
+           }
+
+        }
+
+
+       /// <summary>
+       /// 微信
+       /// </summary>
+       /// <param name="url"></param>
+       /// <param name="sql"></param>
+       /// <returns></returns>
+       public static DataTable GetWXdt(string url, string sql)
+       {
+
+           object[] i1 = new object[1];
+           i1[0] = sql;
+
+           object cssrt = WebServiceHelper.InvokeWebService(url, "GetDS", i1);
+
+
+           if (cssrt == null)
+               return null;
+           DataSet temp1 = (DataSet)cssrt;
+           DataTable temp = temp1.Tables[0];
+
+           return temp;
+       }
+
+       /// <summary>
+       /// 微信
+       /// </summary>
+       /// <param name="sql"></param>
+       public static void ExeWXsql(string url, string sql)
+       {
+
+           object[] i1 = new object[1];
+           i1[0] = sql;
+           try
+           {
+               Object cssrt = WebServiceHelper.InvokeWebService(url, "ExecuteNonQuery", i1);
+
+           }
+           catch
+           {
+               MessageBox.Show("微信远程更新失败", "提示");
+           }
+
+
+       }
+
+       public static void Del2WX(string url, string filename)
+       {
+
+           object[] i1 = new object[1];
+           i1[0] = "twimg/" + filename;
+
+           try
+           {
+               Object cssrt = WebServiceHelper.InvokeWebService(url, "DelFile2", i1);
+           }
+           catch
+           {
+               MessageBox.Show("微信远程更新失败", "提示");
+           }
+
+       }
+
+    }
+}
