@@ -6,6 +6,9 @@ using System.Windows.Forms;
 using System.Web;
 
 using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
 
 namespace BRITEVEX
 {
@@ -125,6 +128,89 @@ namespace BRITEVEX
                    throw;
                }
            }
+       }
+
+       //带参数（?）的查询：单机版用 OleDb 参数，网络版把参数值写成 SQL 文字后交给服务
+       public static DataTable GetSql(string sql, params object[] args)
+       {
+           if (Global.flag != "单机版")
+               return GetSql(Literal(sql, args));
+           OleDbConnection conn = GetConn();
+           OleDbDataAdapter da = new OleDbDataAdapter(Command(sql, args, conn));
+           DataTable dtbl = new DataTable();
+           da.Fill(dtbl);
+           return dtbl;
+       }
+
+       public static void ExecuteNonQuery(string sql, params object[] args)
+       {
+           List<object[]> list = new List<object[]>();
+           list.Add(new object[] { sql, args });
+           ExecuteNonQueryList(list);
+       }
+
+       //带参数的多条语句在一个事务中执行，每条为 { sql, object[] 参数 }
+       public static void ExecuteNonQueryList(List<object[]> list)
+       {
+           if (Global.flag != "单机版")
+           {
+               ArrayList a1 = new ArrayList();
+               foreach (object[] s in list)
+                   a1.Add(Literal((string)s[0], (object[])s[1]));
+               ExecuteNonQueryList(a1);
+               return;
+           }
+           OleDbConnection conn = GetConn();
+           conn.Open();
+           OleDbTransaction tran = conn.BeginTransaction();
+           try
+           {
+               foreach (object[] s in list)
+               {
+                   OleDbCommand cmd = Command((string)s[0], (object[])s[1], conn);
+                   cmd.Transaction = tran;
+                   cmd.ExecuteNonQuery();
+               }
+               tran.Commit();
+           }
+           catch
+           {
+               tran.Rollback();
+               throw;
+           }
+           finally
+           {
+               conn.Close();
+           }
+       }
+
+       private static OleDbCommand Command(string sql, object[] args, OleDbConnection conn)
+       {
+           OleDbCommand cmd = new OleDbCommand(sql, conn);
+           foreach (object a in args)
+               cmd.Parameters.AddWithValue("?", a ?? DBNull.Value);
+           return cmd;
+       }
+
+       //网络版的服务只收 SQL 文本：参数值按类型写成文字
+       private static string Literal(string sql, object[] args)
+       {
+           StringBuilder sb = new StringBuilder();
+           int k = 0;
+           foreach (char c in sql)
+           {
+               if (c != '?')
+                   sb.Append(c);
+               else if (args[k] == null || args[k] is DBNull)
+                   sb.Append("null");
+               else if (args[k] is string || args[k] is DateTime)
+                   sb.Append("'" + args[k].ToString().Replace("'", "''") + "'");
+               else
+                   sb.Append(Convert.ToString(args[k], CultureInfo.InvariantCulture));
+               if (c == '?')
+                   k++;
+           }
+           return sb.ToString();
        }
 
        public static string GetServerTime()

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Data;
 using System.Collections;
-using DevComponents.AdvTree;
-using COM;
 namespace BRITEVEX
 {
     class DataBind
@@ -45,7 +43,7 @@ namespace BRITEVEX
             arl.Add(sql2);
             arl.Add(sql);
 
-            COM.DB.ExecuteNonQueryList(arl);
+            DB.ExecuteNonQueryList(arl);
         }
 
         /// <summary>

@@ -1,0 +1,20 @@
+#!/usr/bin/env bash
+# Builds everything and runs every test project under Mono (under Xvfb, since the tests create controls).
+set -eu
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build tests/BRITEVEX.Tests/BRITEVEX.Tests.csproj -nologo -v q
+fail=0; passed=0; failed=0
+for t in BRITEVEX; do
+  out=tests/$t.Tests/bin/Debug/net48
+  set +e
+  (cd "$out" && xvfb-run -a mono xunit.console.exe $t.Tests.dll -noshadow -parallel none) | tee /tmp/$t.tests.log
+  rc=${PIPESTATUS[0]}
+  set -e
+  [ "$rc" = 0 ] || fail=1
+  line=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" /tmp/$t.tests.log | tail -1)
+  total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$line"); f=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$line"); e=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$line")
+  passed=$((passed + ${total:-0} - ${f:-0})); failed=$((failed + ${f:-0} + ${e:-0}))
+done
+echo "$passed passed, $failed failed"
+exit $fail

@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BRITEVEX.Tests
+{
+    /// <summary>
+    /// Drives the program's modal dialogs and message boxes while a handler runs: each queued action
+    /// takes the next form of its type that is shown; message boxes are recorded and answered.
+    /// </summary>
+    static class Ui
+    {
+        public static readonly List<string> Messages = new List<string>();
+        public static DialogResult Answer = DialogResult.OK;
+        static readonly List<KeyValuePair<Type, Action<Form>>> expected = new List<KeyValuePair<Type, Action<Form>>>();
+        static readonly HashSet<Form> handled = new HashSet<Form>();
+        static readonly Type msgType = typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm");
+        static readonly FieldInfo msgText = msgType.GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+        static Timer timer;
+
+        public static void On<T>(Action<T> act) where T : Form
+        {
+            expected.Add(new KeyValuePair<Type, Action<Form>>(typeof(T), f => act((T)f)));
+        }
+
+        public static void Reset()
+        {
+            Messages.Clear();
+            expected.Clear();
+            Answer = DialogResult.OK;
+            if (timer == null)
+            {
+                timer = new Timer { Interval = 30 };
+                timer.Tick += Tick;
+                timer.Start();
+            }
+        }
+
+        static void Tick(object sender, EventArgs e)
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+            {
+                if (!f.Visible || handled.Contains(f))
+                    continue;
+                if (f.GetType() == msgType)
+                {
+                    handled.Add(f);
+                    Messages.Add((string)msgText.GetValue(f));
+                    DialogResult answer = Answer;
+                    f.BeginInvoke(new MethodInvoker(() => f.DialogResult = answer));
+                }
+                else if (expected.Count > 0 && expected[0].Key.IsInstanceOfType(f))
+                {
+                    Action<Form> act = expected[0].Value;
+                    expected.RemoveAt(0);
+                    handled.Add(f);
+                    f.BeginInvoke(new MethodInvoker(() => act(f)));
+                }
+            }
+        }
+
+        public static T Get<T>(Control root, string name) where T : Control
+        {
+            return (T)root.Controls.Find(name, true)[0];
+        }
+
+        public static void Click(Control root, string name)
+        {
+            Get<Button>(root, name).PerformClick();
+        }
+
+        public static void Set(Control root, string name, string text)
+        {
+            Get<Control>(root, name).Text = text;
+        }
+
+        //把界面放进一个窗体里显示，触发其 Load
+        public static Form Host(Control screen)
+        {
+            Form f = new Form();
+            screen.Dock = DockStyle.Fill;
+            f.Controls.Add(screen);
+            f.Show();
+            Application.DoEvents();
+            return f;
+        }
+    }
+
+    /// <summary>A new FENBETO.dat from FENBETO.sql, brought up to date by the program's own start-up.</summary>
+    static class TestDb
+    {
+        static readonly string dat = Path.Combine(Application.StartupPath, "FENBETO.dat");
+        static readonly string upgraded = Path.Combine(Application.StartupPath, "upgraded.dat");
+
+        public static void New()
+        {
+            File.Delete(dat);
+            Process p = Process.Start(new ProcessStartInfo("sh", "-c \"sqlite3 FENBETO.dat < FENBETO.sql\"") { WorkingDirectory = Application.StartupPath, UseShellExecute = false });
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+        }
+
+        //新库执行过启动升级（PrintMsg）之后的状态
+        public static void Upgraded()
+        {
+            Ui.Reset();
+            Global.flag = "单机版";
+            if (!File.Exists(upgraded))
+            {
+                New();
+                new startup().PrintMsg(null);
+                File.Copy(dat, upgraded);
+            }
+            File.Copy(upgraded, dat, true);
+            Global.userno = "admin";
+            Global.orgid = "1";
+        }
+    }
+}
