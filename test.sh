@@ -3,12 +3,14 @@
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
-dotnet build tests/BRITEVEX.Tests/BRITEVEX.Tests.csproj -nologo -v q
+for p in $(git ls-files '*.csproj'); do dotnet build "$p" -nologo -v q; done
 fail=0; passed=0; failed=0
-for t in BRITEVEX; do
+for t in $(cd tests && ls -d *.Tests | sed 's/\.Tests$//'); do
   out=tests/$t.Tests/bin/Debug/net48
   set +e
-  (cd "$out" && xvfb-run -a mono xunit.console.exe $t.Tests.dll -noshadow -parallel none) | tee /tmp/$t.tests.log
+  runner=xunit.console.exe
+  [ -f "$out/$runner" ] || runner=$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+  (cd "$out" && xvfb-run -a mono "$runner" $t.Tests.dll -noshadow -parallel none) | tee /tmp/$t.tests.log
   rc=${PIPESTATUS[0]}
   set -e
   [ "$rc" = 0 ] || fail=1
