@@ -36,7 +36,7 @@ namespace BRITEVEX
                 cplist.GenerateExecutable = false;
                 cplist.GenerateInMemory = true;
                 cplist.ReferencedAssemblies.Add("System.dll");
-                cplist.ReferencedAssemblies.Add("System.XML.dll");
+                cplist.ReferencedAssemblies.Add("System.Xml.dll");
                 cplist.ReferencedAssemblies.Add("System.Web.Services.dll");
                 cplist.ReferencedAssemblies.Add("System.Data.dll");
                 CompilerResults cr = new CSharpCodeProvider().CompileAssemblyFromDom(cplist, ccu);
