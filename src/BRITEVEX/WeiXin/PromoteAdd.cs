@@ -110,7 +110,7 @@ namespace BRITEVEX.WeiXin
             this.label1.Name = "label1";
             this.label1.Size = new Size(65, 12);
             this.label1.TabIndex = 188;
-            this.label1.Text = "机构名称：";
+            this.label1.Text = "活动名称：";
             // 
             // btn_Exit
             // 
