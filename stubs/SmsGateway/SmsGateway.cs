@@ -141,7 +141,7 @@ static class SmsGateway
         for (int i = 0; i < numbers.Length; i++)
             sb.Append(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + numbers[i] + "\t"
                 + contents[contents.Length == 1 ? 0 : i].Replace("\r", " ").Replace("\n", " ") + "\n");
-        File.AppendAllText(record, sb.ToString(), Encoding.UTF8);
+        File.AppendAllText(record, sb.ToString(), new UTF8Encoding(false));
         balance -= numbers.Length;
     }
 }
