@@ -195,14 +195,14 @@ namespace FENBETO
         }
 
         /// <summary>
-        /// Queries a different history table, metas_metas_add_hist, filtered on idCodFam.
+        /// Queries the history table fenbeto_bloq_meta_itemfam_hist, filtered on itCodFam.
         /// </summary>
         public DataSet PesquisaHistoricoItem(string Banco)
         {
             DsBloqMeta.Clear();
             Erros.Clear();
 
-            Sql = "SELECT * FROM metas_metas_add_hist WHERE idCodFam = '" + Aspas(Funcoes.getString(this.ItCodFam)) + "' " +
+            Sql = "SELECT * FROM fenbeto_bloq_meta_itemfam_hist WHERE itCodFam = '" + Aspas(Funcoes.getString(this.ItCodFam)) + "' " +
                   " AND tpItem = '" + Aspas(this.TpItem) + "'" +
                   "ORDER BY dtAcao DESC ";
 

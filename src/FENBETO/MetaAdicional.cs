@@ -132,7 +132,7 @@ namespace FENBETO
             Erros.Clear();
             DsMetaAdicional.Clear();
 
-            Sql = @"SELECT m.*, 	" + volumeAdic.ToString().Replace(".", ",") + @" as volumeADD   FROM metas_metas m " +
+            Sql = @"SELECT m.*, 	" + volumeAdic.ToString(CultureInfo.InvariantCulture) + @" as volumeADD   FROM metas_metas m " +
                @" WHERE m.Periodo = '" + Funcoes.getDataSql(per) + @"'    AND m.Item = '" + Aspas(it) + @"'" +
                @"    AND m.CodCanal = " + Codigo(can) + @"   AND m.CodRegiao = " + Codigo(reg) + @"   AND m.CodArea = " + Codigo(are) + @"   AND m.CodSubCanal = " + Codigo(sub) + @"   AND m.CodSetor = " + Codigo(set) + @"   AND m.CodCliente = 999999 ";
 
@@ -218,7 +218,7 @@ namespace FENBETO
                 periodo = periodo.AddDays(1 - periodo.Day);
             }
             DataSet DsVerificaExist = new DataSet();
-            Sql = @"SELECT * FROM metas_metas  WHERE Periodo = '" + Funcoes.getDataSql(periodo) + @"'    AND item = '" + Aspas(item) + @"' AND canal = 0 ";
+            Sql = @"SELECT * FROM metas_metas  WHERE Periodo = '" + Funcoes.getDataSql(periodo) + @"'    AND item = '" + Aspas(item) + @"' AND CodCanal = 0 ";
 
             DsMetaAdicional = dbAcess.execSql(Sql, Banco);
             if (dbAcess.Erros.Count > 0) { Erros.Add("MetaAdicional.CadastrarMetaItem: " + dbAcess.Erros[0].ToString()); return false; }
@@ -531,7 +531,7 @@ namespace FENBETO
 
         public bool InsereHistoricoMeta(DateTime data, DateTime periodo, string item, string codCanal, string codRegiao, String codArea, String codSubCanal, String codSetor, decimal precoAtual)
         {
-            Sql = @"INSERT INTO metas_metas_historico (DataAlteracao,Periodo,Item,CodCanal,CodRegiao,CodArea,CodSubCanal,CodSetor,PrecoAnterior,PrecoAtual,Usuario) VALUES ('" + Funcoes.getDataSql(data) + "', '" + Funcoes.getDataSql(periodo) + "', '" + Aspas(item) + "', " + Codigo(codCanal) + ", " + Codigo(codRegiao) + ", " + Codigo(codArea) + ", " + Codigo(codSubCanal) + ", " + Codigo(codSetor) + ",0," + precoAtual + ", 'sistema')";
+            Sql = @"INSERT INTO metas_metas_historico (DataAlteracao,Periodo,Item,CodCanal,CodRegiao,CodArea,CodSubCanal,CodSetor,PrecoAnterior,PrecoAtual,Usuario) VALUES ('" + Funcoes.getDataSql(data) + "', '" + Funcoes.getDataSql(periodo) + "', '" + Aspas(item) + "', " + Codigo(codCanal) + ", " + Codigo(codRegiao) + ", " + Codigo(codArea) + ", " + Codigo(codSubCanal) + ", " + Codigo(codSetor) + ",0," + precoAtual.ToString(CultureInfo.InvariantCulture) + ", 'sistema')";
             DsMetaAdicional.Clear();
             DsMetaAdicional = dbAcess.execSql(Sql, "sqlserver");
             if (dbAcess.Erros.Count > 0)

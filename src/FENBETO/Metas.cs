@@ -143,9 +143,7 @@ namespace FENBETO
                 return true;
             }
 
-            this.Periodo = Convert.ToDateTime("01/"+
-                System.DateTime.Now.Month.ToString() + "/" + 
-                System.DateTime.Now.Year.ToString());
+            this.Periodo = new DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, 1);
 
             this.Sql = "INSERT INTO metas_metas " +
             "(CodCanal,CodRegiao,CodArea,CodSubCanal,CodSetor,CodCliente,Periodo,Item,Volume,Preco)" +

@@ -193,10 +193,10 @@ namespace FENBETO
       Erros.Clear();
       Sql = "SELECT * FROM metas_usuarios ";
 
-      // Filters on a column named ativo, while the rest of this class reads and writes Situacao.
+      // Filters on Situacao, the flag column the rest of this class reads and writes.
       if ((ativo == "S") || (ativo == "N"))
       {
-        Sql = Sql + " WHERE ativo='" + ativo + "' ";
+        Sql = Sql + " WHERE Situacao='" + ativo + "' ";
       }
 
       DsUsuarios = dbAcess.execSql(Sql, Banco);
