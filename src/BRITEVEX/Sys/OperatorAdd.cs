@@ -50,12 +50,12 @@ namespace BRITEVEX.Sys
             {
                 this.Text = "修改操作员";
                 txb_id.ReadOnly = true;
-                DataTable dt = DB.GetSql("select * from sys_admin where admin_id=?", admin_id);
+                DataTable dt = DB.GetSql("select * from v_operator where admin_id=?", admin_id);
                 txb_id.Text = admin_id;
                 txb_pwd.Text = dt.Rows[0]["admin_password"].ToString();
-                cmb_role.SelectedValue = dt.Rows[0]["role"];
-                cmb_org.SelectedValue = dt.Rows[0]["org"];
-                cmb_worker.SelectedValue = dt.Rows[0]["worker"];
+                cmb_role.Text = dt.Rows[0]["rolename"].ToString();
+                cmb_org.Text = dt.Rows[0]["orgname"].ToString();
+                cmb_worker.Text = dt.Rows[0]["workname"].ToString();
             }
         }
 
@@ -79,11 +79,18 @@ namespace BRITEVEX.Sys
                 MessageBox.Show("账户和密码不能为空", "提示");
                 return;
             }
-            if (cmb_worker.Text != "" && cmb_worker.SelectedValue == null)
+            //员工可空；按输入的姓名取员工
+            object worker = null;
+            if (cmb_worker.Text != "")
             {
-                MessageBox.Show("不存在此员工", "提示");
-                cmb_worker.Focus();
-                return;
+                int i = cmb_worker.FindStringExact(cmb_worker.Text);
+                if (i < 0)
+                {
+                    MessageBox.Show("不存在此员工", "提示");
+                    cmb_worker.Focus();
+                    return;
+                }
+                worker = ((DataRowView)cmb_worker.Items[i])["workid"];
             }
             if (admin_id == "")
             {
@@ -95,11 +102,11 @@ namespace BRITEVEX.Sys
                     return;
                 }
                 DB.ExecuteNonQuery("insert into sys_admin(admin_id,admin_password,role,org,worker,online) values(?,?,?,?,?,0)",
-                    id, txb_pwd.Text, cmb_role.SelectedValue, cmb_org.SelectedValue, cmb_worker.SelectedValue);
+                    id, txb_pwd.Text, cmb_role.SelectedValue, cmb_org.SelectedValue, worker);
             }
             else
                 DB.ExecuteNonQuery("update sys_admin set admin_password=?,role=?,org=?,worker=? where admin_id=?",
-                    txb_pwd.Text, cmb_role.SelectedValue, cmb_org.SelectedValue, cmb_worker.SelectedValue, admin_id);
+                    txb_pwd.Text, cmb_role.SelectedValue, cmb_org.SelectedValue, worker, admin_id);
             MessageBox.Show(this.Text + "操作成功", "提示");
             this.Close();
             parent.LoadDgv();
