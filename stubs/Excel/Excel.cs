@@ -43,7 +43,7 @@ namespace Microsoft.Office.Interop.Excel
         public Workbook Add(object template)
         {
             Workbook wb = new Workbook();
-            Add(wb);
+            base.Add(wb);
             return wb;
         }
     }
