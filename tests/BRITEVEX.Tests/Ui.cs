@@ -49,6 +49,8 @@ namespace BRITEVEX.Tests
             {
                 if (!f.Visible || handled.Contains(f))
                     continue;
+                //Mono 在终结器里释放有 Owner 的窗体会出错，测试中不让它们进终结器
+                GC.SuppressFinalize(f);
                 if (f.GetType() == msgType)
                 {
                     handled.Add(f);
@@ -88,6 +90,7 @@ namespace BRITEVEX.Tests
             screen.Dock = DockStyle.Fill;
             f.Controls.Add(screen);
             f.Show();
+            GC.SuppressFinalize(f);
             Application.DoEvents();
             return f;
         }
@@ -97,7 +100,7 @@ namespace BRITEVEX.Tests
     static class TestDb
     {
         static readonly string dat = Path.Combine(Application.StartupPath, "FENBETO.dat");
-        static readonly string upgraded = Path.Combine(Application.StartupPath, "upgraded.dat");
+        static byte[] upgraded;
 
         public static void New()
         {
@@ -112,13 +115,13 @@ namespace BRITEVEX.Tests
         {
             Ui.Reset();
             Global.flag = "单机版";
-            if (!File.Exists(upgraded))
+            if (upgraded == null)
             {
                 New();
                 new startup().PrintMsg(null);
-                File.Copy(dat, upgraded);
+                upgraded = File.ReadAllBytes(dat);
             }
-            File.Copy(upgraded, dat, true);
+            File.WriteAllBytes(dat, upgraded);
             Global.userno = "admin";
             Global.orgid = "1";
         }

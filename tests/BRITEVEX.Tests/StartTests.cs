@@ -1,0 +1,160 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using BRITEVEX.Sys;
+using Xunit;
+
+namespace BRITEVEX.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void FirstStartUpgradesNewDatabaseAndSecondAddsNoVersionRow()
+        {
+            Ui.Reset();
+            TestDb.New();
+            for (int run = 0; run < 2; run++)
+            {
+                startup splash = new startup();
+                Application.Run(splash);
+                Assert.True(splash.Exit);
+            }
+            Assert.True(DB.GetTables("m_trans") && DB.GetTables("P_InvTrans") && DB.GetTables("wx_promote"));
+            Assert.True(DB.GetVIEW("v_pinv") && DB.GetVIEW("v_saledetail2") && DB.GetVIEW("V_Member"));
+            Assert.True(DB.checkField("member", "qrc") && DB.checkField("b_role", "btnfunc") && DB.checkField("V_Member", "qrc"));
+            DataTable dt = DB.GetSql("select version from s_version");
+            Assert.Equal(new[] { Global.version }, dt.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            Assert.Empty(Ui.Messages);
+        }
+    }
+
+    public class LoginTests
+    {
+        static Login Open(string user, string pwd)
+        {
+            Login login = new Login();
+            login.Show();
+            Ui.Set(login, "txb_User", user);
+            Ui.Set(login, "txb_Pwd", pwd);
+            Ui.Click(login, "btn_Login");
+            return login;
+        }
+
+        [Fact]
+        public void GoodPasswordLogsInWrongOrEmptyIsRefused()
+        {
+            TestDb.Upgraded();
+            Global.userno = "";
+            Login bad = Open("admin", "wrong");
+            Open("", "");
+            Assert.Equal(new[] { "操作员或密码错误", "请输入操作员" }, Ui.Messages);
+            Assert.Equal(DialogResult.None, bad.DialogResult);
+            Assert.Equal(0, DB.GetSql("select * from sys_userlog").Rows.Count);
+
+            Login good = Open("admin", "admin");
+            Assert.Equal(DialogResult.OK, good.DialogResult);
+            Assert.Equal("admin", Global.userno);
+            Assert.Equal("1", Global.orgid);
+            Assert.Equal("1", DB.GetSql("select online from sys_admin where admin_id='admin'").Rows[0][0].ToString());
+            Assert.Equal("登录", DB.GetSql("select logtype from sys_userlog where userno='admin'").Rows[0][0].ToString());
+        }
+    }
+
+    public class MainFormTests
+    {
+        [Fact]
+        public void MenuOpensScreenByCaptionAndClosingWritesExitLog()
+        {
+            TestDb.Upgraded();
+            MainForm main = new MainForm();
+            Global.mainform4 = main;
+            main.Show();
+            MenuStrip menu = main.MainMenuStrip;
+            ToolStripMenuItem sys = menu.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "系统管理");
+            Assert.Contains("组织机构管理", sys.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+            Assert.DoesNotContain(menu.Items.Cast<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.Cast<ToolStripItem>()), i => i.Text == "事件管理");
+
+            main.ShowForm("组织机构管理");
+            Assert.IsType<Org>(main.Controls.Find("pnl_Main", false)[0].Controls[0]);
+
+            main.Close();
+            Assert.Equal("退出", DB.GetSql("select logtype from sys_userlog where userno='admin'").Rows[0][0].ToString());
+        }
+    }
+
+    public class OrgTests
+    {
+        static void Save(string name, bool exit)
+        {
+            Ui.On<OrgAdd>(f =>
+            {
+                Ui.Set(f, "txb_OrgName", name);
+                Ui.Click(f, "btn_Save");
+                if (exit)
+                    Ui.Click(f, "btn_Exit");
+            });
+        }
+
+        [Fact]
+        public void AddRefuseDuplicateAndRename()
+        {
+            TestDb.Upgraded();
+            Org org = new Org();
+            Form host = Ui.Host(org);
+            DataGridView dgv = Ui.Get<DataGridView>(org, "dgv");
+
+            Save("二分店", false);
+            Ui.Click(org, "btn_add");
+            Save("二分店", true);
+            Ui.Click(org, "btn_add");
+            Assert.Equal(new[] { "新增组织机构操作成功", "该组织机构名称已经存在" }, Ui.Messages);
+            Assert.Single(DB.GetSql("select * from sys_org where orgname='二分店'").Rows);
+
+            dgv.ClearSelection();
+            dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["orgname"].Value.ToString() == "二分店").Selected = true;
+            Save("三分店", false);
+            Ui.Click(org, "btn_mod");
+            Assert.Contains("三分店", dgv.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["orgname"].Value.ToString()));
+            Assert.DoesNotContain("二分店", dgv.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["orgname"].Value.ToString()));
+            host.Close();
+        }
+    }
+
+    /// <summary>The Jet SQL forms the program relies on, run through DB as the program runs them.</summary>
+    public class JetSqlTests
+    {
+        [Fact]
+        public void DateDiffIntervalsIifAndDerivedTables()
+        {
+            TestDb.Upgraded();
+            DataTable dt = DB.GetSql("select datediff('d','" + new DateTime(2014, 1, 30).ToShortDateString() + "','" + new DateTime(2014, 3, 1).ToString() + "') as d,"
+                + "datediff('m','" + new DateTime(2013, 11, 30).ToString() + "','" + new DateTime(2014, 2, 1).ToShortDateString() + "') as m,"
+                + "datediff('y','1900-01-01','1900-01-01') as y,iif(1=2,'是','否') as i");
+            Assert.Equal(new object[] { 30L, 3L, 0L, "否" }, dt.Rows[0].ItemArray.Select(v => v is string ? v : (object)Convert.ToInt64(v)));
+
+            DB.ExecuteNonQuery("insert into P_InvTrans(productno,pin,pout) values(7,5,2)");
+            DB.ExecuteNonQuery("insert into P_InvTrans(productno,pin,pout) values(7,1,0)");
+            dt = DB.GetSql("select a.productno, sum(inv) AS num FROM [SELECT productno,pin-pout as inv from p_invtrans]. AS a GROUP BY a.productno");
+            Assert.Equal(4L, Convert.ToInt64(dt.Rows[0]["num"]));
+            Assert.Equal(new[] { 1L, 2L }, DB.GetSql("select recordid from P_InvTrans order by recordid").Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r[0])));
+        }
+
+        [Fact]
+        public void SchemaProbesAndTransactionFailingMidwayLeavesNoRows()
+        {
+            TestDb.Upgraded();
+            Assert.True(DB.GetTables("sys_org"));
+            Assert.False(DB.GetTables("v_pinv"));
+            Assert.True(DB.GetVIEW("v_pinv"));
+            Assert.False(DB.GetVIEW("nothing"));
+            Assert.True(DB.checkField("sys_org", "orgname"));
+            Assert.False(DB.checkField("sys_org", "nothing"));
+
+            ArrayList list = new ArrayList { "insert into sys_org(orgname) values('半途')", "insert into nothing(x) values(1)" };
+            Assert.ThrowsAny<Exception>(() => DB.ExecuteNonQueryList(list));
+            Assert.Empty(DB.GetSql("select * from sys_org where orgname='半途'").Rows.Cast<DataRow>());
+        }
+    }
+}
