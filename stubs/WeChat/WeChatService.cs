@@ -35,7 +35,7 @@ static class WeChatService
             catch (Exception e)
             {
                 ctx.Response.StatusCode = 500;
-                text = Envelope("<soap:Fault><faultcode>soap:Server</faultcode><faultstring>" + SecurityElement(e.Message) + "</faultstring></soap:Fault>");
+                text = Envelope("<soap:Fault><faultcode>soap:Server</faultcode><faultstring>" + Esc(e.Message) + "</faultstring></soap:Fault>");
             }
             byte[] b = Encoding.UTF8.GetBytes(text);
             ctx.Response.ContentType = "text/xml; charset=utf-8";
@@ -51,7 +51,7 @@ static class WeChatService
         return conn;
     }
 
-    static string SecurityElement(string s) { return System.Security.SecurityElement.Escape(s); }
+    static string Esc(string s) { return System.Security.SecurityElement.Escape(s); }
 
     static string Envelope(string body)
     {
@@ -121,7 +121,7 @@ static class WeChatService
             + "<wsdl:types><s:schema elementFormDefault=\"qualified\" targetNamespace=\"" + Ns + "\">" + types + "</s:schema></wsdl:types>" + msgs
             + "<wsdl:portType name=\"ServiceSoap\">" + ports + "</wsdl:portType>"
             + "<wsdl:binding name=\"ServiceSoap\" type=\"tns:ServiceSoap\"><soap:binding transport=\"http://schemas.xmlsoap.org/soap/http\"/>" + binds + "</wsdl:binding>"
-            + "<wsdl:service name=\"Service\"><wsdl:port name=\"ServiceSoap\" binding=\"tns:ServiceSoap\"><soap:address location=\"" + SecurityElement(url) + "\"/></wsdl:port></wsdl:service>"
+            + "<wsdl:service name=\"Service\"><wsdl:port name=\"ServiceSoap\" binding=\"tns:ServiceSoap\"><soap:address location=\"" + Esc(url) + "\"/></wsdl:port></wsdl:service>"
             + "</wsdl:definitions>";
     }
 }
