@@ -46,6 +46,7 @@ insert into sys_info(company_name) values('会员管理系统');
 insert into member_grade(GRADE_NAME, DISCOUNT_PERCENT) values('普通会员', 1);
 insert into b_worktype(typename) values('设计师');
 insert into b_worktype(typename) values('销售员');
+insert into b_class(ClassNo, ClassName, ParentClassNo) values('01', '服务项目', 'class'), ('01-01', '美发', '01'), ('01-02', '美容', '01'), ('02', '商品', 'class');
 
 -- Menu groups (parentno 0); 2, 23 and 28 are the numbers startup files its entries under.
 insert into b_menu(menuno, menuname, parentno, url, num) values(1, '基础档案', '0', '', 1);
@@ -56,6 +57,9 @@ insert into b_menu(menuno, menuname, parentno, url, num) values(23, '统计报�
 insert into b_menu(menuno, menuname, parentno, url, num) values(33, '短信管理', '0', '', 6);
 insert into b_menu(menuno, menuname, parentno, url, num) values(38, '微信管理', '0', '', 7);
 insert into b_menu(menuno, menuname, parentno, url, num) values(28, '系统管理', '0', '', 8);
+insert into b_menu(menuname, parentno, url, num) values('商品档案', '1', 'Base.Product', 1);
+insert into b_menu(menuname, parentno, url, num) values('员工档案', '1', 'Base.Worker', 2);
+insert into b_menu(menuname, parentno, url, num) values('会员类型', '1', 'Base.Type', 3);
 insert into b_menu(menuname, parentno, url, num) values('组织机构管理', '28', 'Sys.Org', 1);
 insert into b_menu(menuname, parentno, url, num) values('操作员管理', '28', 'Sys.Operator', 2);
 insert into b_menu(menuname, parentno, url, num) values('退货查询', '10', 'Sale.BackQuery', 2);
