@@ -104,7 +104,8 @@ namespace System.Data.OleDb
 
         // Column types: the declared type where there is one (DATETIME gives DateTime), else the
         // type of the values: numbers of both kinds give Double, ISO dates (with '' as none, as in
-        // max(saletime) or iif(...,'',birthday)) DateTime, other mixed values String.
+        // max(saletime) or iif(...,'',birthday)) DateTime, other mixed values String;
+        // no value at all (no rows, or all null, as sum() over nothing) Double, as Jet types sum().
         internal static int Load(DataTable t, SqliteCommand c)
         {
             using (SqliteDataReader r = c.ExecuteReader())
@@ -181,7 +182,7 @@ namespace System.Data.OleDb
                 else if (type != vt)
                     type = IsNumber(type) && IsNumber(vt) ? typeof(double) : typeof(string);
             }
-            return type == typeof(string) && dates > 0 ? typeof(DateTime) : type ?? typeof(string);
+            return type == typeof(string) && dates > 0 ? typeof(DateTime) : type ?? typeof(double);
         }
 
         private static bool IsNumber(Type t)
