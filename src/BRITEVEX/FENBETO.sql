@@ -60,6 +60,8 @@ insert into b_menu(menuno, menuname, parentno, url, num) values(28, '系统管�
 insert into b_menu(menuname, parentno, url, num) values('商品档案', '1', 'Base.Product', 1);
 insert into b_menu(menuname, parentno, url, num) values('员工档案', '1', 'Base.Worker', 2);
 insert into b_menu(menuname, parentno, url, num) values('会员类型', '1', 'Base.Type', 3);
+insert into b_menu(menuname, parentno, url, num) values('会员查询', '2', 'Member.MemberQuery', 1);
+insert into b_menu(menuname, parentno, url, num) values('积分兑换查询', '2', 'Member.BonusQuery', 2);
 insert into b_menu(menuname, parentno, url, num) values('组织机构管理', '28', 'Sys.Org', 1);
 insert into b_menu(menuname, parentno, url, num) values('操作员管理', '28', 'Sys.Operator', 2);
 insert into b_menu(menuname, parentno, url, num) values('退货查询', '10', 'Sale.BackQuery', 2);

@@ -423,16 +423,8 @@ namespace BRITEVEX
             byte[] bytesToSend;
 
             bytesToSend = reader.ReadBytes((int)file.Length);
-            Stream ostream = client.OpenWrite(url, "PUT");
-            if (ostream.CanWrite)
-            {
-                ostream.Write(bytesToSend, 0, bytesToSend.Length);
-            }
-            else
-            {
-                MessageBox.Show("文件目前不可写！", "提示");
-            }
-            ostream.Close();
+            //UploadData 先关请求流再取响应；OpenWrite 的流在 Mono 下关闭时对文件路径等到超时
+            client.UploadData(url, "PUT", bytesToSend);
 
             file.Close();
         }
