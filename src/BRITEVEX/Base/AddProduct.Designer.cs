@@ -123,7 +123,7 @@ namespace BRITEVEX.Base
             this.cmb_Class.Name = "cmb_Class";
             this.cmb_Class.Size = new System.Drawing.Size(139, 20);
             this.cmb_Class.TabIndex = 105;
-            this.cmb_Class.TextChanged += new System.EventHandler(this.txb_Name_TextChanged);
+            this.cmb_Class.SelectedIndexChanged += new System.EventHandler(this.txb_Name_TextChanged);
             // 
             // label3
             // 

@@ -138,7 +138,7 @@ namespace BRITEVEX.Base
         }
 
         /// <summary>
-        /// Also wired to cmb_Class.TextChanged, so changing the category reruns the duplicate-name
+        /// Also wired to cmb_Class.SelectedIndexChanged, so changing the category reruns the duplicate-name
         /// check.
         /// </summary>
         private void txb_Name_TextChanged(object sender, EventArgs e)
