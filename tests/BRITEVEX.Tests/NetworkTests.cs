@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Threading;
 using System.Windows.Forms;
 using BRITEVEX.Sys;
@@ -28,9 +29,11 @@ namespace BRITEVEX.Tests
             Directory.CreateDirectory(folder);
             string exe = Path.GetFullPath(Path.Combine(Application.StartupPath, "../../../../../stubs/SMWS/bin/Debug/net48/SMWS.exe"));
             server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" 18081 \"" + folder + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            //服务开始监听后写出 "SMWS: 地址"；端口被占用时它退出
+            ManualResetEvent up = new ManualResetEvent(false);
+            server.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("SMWS:")) up.Set(); };
             server.BeginOutputReadLine();
-            for (int i = 0; i < 100 && DB.GetServerTime() == ""; i++)
-                Thread.Sleep(100);
+            Assert.True(up.WaitOne(20000), "SMWS 替身服务没有启动");
             Global.flag = "网络版";
         }
 
@@ -82,6 +85,19 @@ namespace BRITEVEX.Tests
             Assert.Equal(new[] { "总店", "三分店" }, dgv.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["orgname"].Value.ToString()));
             Assert.Equal(new[] { "新增组织机构操作成功", "修改组织机构操作成功" }, Ui.Messages);
             host.Close();
+
+            //会员查询在网络版显示机构列
+            DB.ExecuteNonQuery("insert into member(member_no,member_name,org,MEMBER_GRADE_ID) values(?,?,?,?)", "M1", "张三", 1, 1);
+            host = Ui.Host(new BRITEVEX.Member.MemberQuery());
+            dgv = Ui.Get<DataGridView>(host, "dgv");
+            for (int i = 0; i < 250 && dgv.DataSource == null; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(dgv.Columns["机构"].Visible);
+            Assert.Equal("总店", dgv.Rows[0].Cells["机构"].Value);
+            host.Close();
             //本机的库没有被动过
             Global.flag = "单机版";
             Assert.Empty(DB.GetSql("select * from sys_org where orgname='三分店'").Rows);
@@ -114,15 +130,28 @@ namespace BRITEVEX.Tests
         }
 
         [Fact]
-        public void PhotoIsUploadedServedAndDeleted()
+        public void MemberPhotoIsUploadedToTheServerShownAndDeleted()
         {
-            string src = Path.Combine(folder, "选择的.jpg");
-            File.WriteAllBytes(src, new byte[] { 0xff, 0xd8, 1, 2 });
-            Func.UploadPhoto("会员 1.jpg", src);
-            Assert.True(File.Exists(Path.Combine(folder, "Photo", "会员 1.jpg")));
-            Assert.Equal(new byte[] { 0xff, 0xd8, 1, 2 }, new WebClient().DownloadData(Global.ServerUrl + "Photo/会员 1.jpg"));
-            DB.DelFile("Photo/会员 1.jpg");
-            Assert.False(File.Exists(Path.Combine(folder, "Photo", "会员 1.jpg")));
+            string png = Path.Combine(folder, "选择的.png");
+            using (Bitmap b = new Bitmap(4, 4))
+                b.Save(png, ImageFormat.Png);
+            string saved = Path.Combine(folder, "Photo", "M1.jpg");
+            //照片管理“打开”选好文件后的上传
+            Func.UploadPhoto("M1.jpg", png);
+            Assert.True(File.Exists(saved));
+            bool shown = false, cleared = false;
+            Ui.On<BRITEVEX.Member.Photo>(f =>
+            {
+                shown = Ui.Get<PictureBox>(f, "pic").Image != null;
+                Ui.Answer = DialogResult.Yes;
+                Ui.Click(f, "btn_del");
+                cleared = Ui.Get<PictureBox>(f, "pic").Image == null;
+                f.Close();
+            });
+            using (Form f = new BRITEVEX.Member.Photo("M1"))
+                f.ShowDialog();
+            Assert.Equal(new[] { true, true, false }, new[] { shown, cleared, File.Exists(saved) });
+            Assert.False(File.Exists(Path.Combine(Application.StartupPath, "Photo", "M1.jpg")));
         }
     }
 }
