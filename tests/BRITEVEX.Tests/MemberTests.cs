@@ -78,6 +78,8 @@ namespace BRITEVEX.Tests
         //在接着弹出的打开文件对话框(Mono 的 CommonDialog+DialogForm)里填入文件名并打开
         static void Pick(string path)
         {
+            //Mono 的文件对话框从桌面文件夹开始，没有它就停在那里
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 30 };
             t.Tick += (s, e) =>
             {

@@ -32,6 +32,9 @@ namespace BRITEVEX.Tests
 
         public static void Reset()
         {
+            //上一个测试留下的窗体不能再被当作这次要处理的窗体
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                f.Dispose();
             Messages.Clear();
             expected.Clear();
             Answer = DialogResult.OK;
