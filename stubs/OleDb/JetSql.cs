@@ -102,9 +102,10 @@ namespace System.Data.OleDb
             return null;
         }
 
-        // Column types: the declared type where there is one (DATETIME gives DateTime), else the
-        // type of the values: numbers of both kinds give Double, ISO dates (with '' as none, as in
-        // max(saletime) or iif(...,'',birthday)) DateTime, other mixed values String;
+        // Column types: the declared type where there is one (DATETIME gives DateTime; integers give
+        // Int32, as Jet gives Long Integer and AutoNumber), else the type of the values: numbers of
+        // both kinds give Double, ISO dates (with '' as none, as in max(saletime) or
+        // iif(...,'',birthday)) DateTime, other mixed values String;
         // no value at all (no rows, or all null, as sum() over nothing) Double, as Jet types sum().
         internal static int Load(DataTable t, SqliteCommand c)
         {
@@ -117,7 +118,7 @@ namespace System.Data.OleDb
                 {
                     names[i] = r.GetName(i);
                     if (r.GetDataTypeName(i) != "")
-                        types[i] = r.GetFieldType(i);
+                        types[i] = r.GetFieldType(i) == typeof(long) ? typeof(int) : r.GetFieldType(i);
                 }
                 List<object[]> rows = new List<object[]>();
                 while (r.Read())

@@ -90,6 +90,8 @@ namespace BRITEVEX.Tests
                 Ui.Click(f, "btn_Save");
                 Ui.Set(f, "txb_Name", "洗剪吹");
                 Ui.Click(f, "btn_Save");
+                Ui.Set(f, "txb_Name", "洗剪吹 ");
+                Ui.Click(f, "btn_Save");
                 Ui.On<SelectClass>(s =>
                 {
                     TreeView t = Ui.Get<TreeView>(s, "treeView1");
@@ -101,7 +103,7 @@ namespace BRITEVEX.Tests
                 Ui.Click(f, "btn_Exit");
             });
             Ui.Click(screen, "btn_add");
-            Assert.Equal(new[] { "添加成功！", "修改成功！", "商品名称不能为空！", "该类别下已存在商品:洗剪吹" }, Ui.Messages);
+            Assert.Equal(new[] { "添加成功！", "修改成功！", "商品名称不能为空！", "该类别下已存在商品:洗剪吹", "该类别下已存在商品:洗剪吹" }, Ui.Messages);
             Assert.Equal("", alarm);
             Assert.Equal("1", Cell("select count(*) from b_product"));
         }

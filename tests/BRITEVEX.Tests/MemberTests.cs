@@ -121,6 +121,8 @@ namespace BRITEVEX.Tests
             Ui.Click(screen, "btn_query");
             Assert.Equal(2, Grid(screen).Rows.Count);
 
+            DB.ExecuteNonQuery("insert into b_worker(workname,type,org,state) values('赵六',1,1,true)");
+            DB.ExecuteNonQuery("update member set worker=1,introduce=1 where member_no='M1'");
             Select(screen, "会员号", "M1");
             On<ModMember>(f =>
             {
@@ -134,7 +136,7 @@ namespace BRITEVEX.Tests
             });
             DoubleClick(screen);
             Assert.Equal(new[] { "张三丰", "李四" }, Column(screen, "会员姓名"));
-            Assert.Equal("男|1990-05-01", Cell("select sex||'|'||birthday from member where member_no='M1'"));
+            Assert.Equal("男|1990-05-01|1|1|1", Cell("select sex||'|'||birthday||'|'||MEMBER_GRADE_ID||'|'||worker||'|'||introduce from member where member_no='M1'"));
 
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();

@@ -152,7 +152,7 @@ namespace BRITEVEX.Base
             // In edit mode, keeping the stored name must not flag the product as a duplicate of
             // itself.
             if (txb_Name.Text.Trim() == PName) return;
-            string sql = "select * from B_Product where ProductName='" + SqlText(txb_Name.Text) + "' and ClassNo='" + SqlText(Convert.ToString(cmb_Class.SelectedValue)) + "'";
+            string sql = "select * from B_Product where ProductName='" + SqlText(txb_Name.Text.Trim()) + "' and ClassNo='" + SqlText(Convert.ToString(cmb_Class.SelectedValue)) + "'";
             DataTable dt = DB.GetSql(sql);
             if (dt.Rows.Count > 0)
             {

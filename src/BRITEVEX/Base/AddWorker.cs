@@ -180,9 +180,9 @@ namespace BRITEVEX.Base
             if (this.workid != "")
             {   //修改
                 this.Text = "修改员工";
-                DataTable dt1 = DB.GetSql("select * from v_worker where workid=" + this.workid);
+                DataTable dt1 = DB.GetSql("select * from b_worker where workid=" + this.workid);
                 workname = txb_Name.Text = dt1.Rows[0]["workname"].ToString();
-                cmb_type.Text = dt1.Rows[0]["typename"].ToString();    //按名称选工种(编号与文本不相等)
+                cmb_type.SelectedValue = dt1.Rows[0]["type"];
                 txb_mobile.Text = dt1.Rows[0]["mobile"].ToString();
             }
         }

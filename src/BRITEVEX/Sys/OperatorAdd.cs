@@ -50,12 +50,12 @@ namespace BRITEVEX.Sys
             {
                 this.Text = "修改操作员";
                 txb_id.ReadOnly = true;
-                DataTable dt = DB.GetSql("select * from v_operator where admin_id=?", admin_id);
+                DataTable dt = DB.GetSql("select * from sys_admin where admin_id=?", admin_id);
                 txb_id.Text = admin_id;
                 txb_pwd.Text = dt.Rows[0]["admin_password"].ToString();
-                cmb_role.Text = dt.Rows[0]["rolename"].ToString();
-                cmb_org.Text = dt.Rows[0]["orgname"].ToString();
-                cmb_worker.Text = dt.Rows[0]["workname"].ToString();
+                cmb_role.SelectedValue = dt.Rows[0]["role"];
+                cmb_org.SelectedValue = dt.Rows[0]["org"];
+                cmb_worker.SelectedValue = dt.Rows[0]["worker"];
             }
         }
 
