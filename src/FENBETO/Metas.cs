@@ -194,9 +194,14 @@ namespace FENBETO
                     {
                         this.Sql = this.Sql + " AND CodArea=" + area.ToString();
 
-                        if (setor != 0)
+                        if (subcanal != 0)
                         {
-                            this.Sql = this.Sql + " AND CodSetor=" + setor.ToString();
+                            this.Sql = this.Sql + " AND CodSubCanal=" + subcanal.ToString();
+
+                            if (setor != 0)
+                            {
+                                this.Sql = this.Sql + " AND CodSetor=" + setor.ToString();
+                            }
                         }
                     }
                 }

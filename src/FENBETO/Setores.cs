@@ -211,14 +211,12 @@ namespace FENBETO {
 				return false;
 			}
 			DbAcessoProgress dbAcPro = new DbAcessoProgress( "ems2espe", false, true, Banco );
-			// This ERP delete leaves cod-sub-canal out of the WHERE clause. It therefore matches
-			// the representative in every sub-canal that shares the other four codes. The local
-			// delete below does include CodSubCanal.
 			Sql =	"DELETE FROM pub.[ld-metas-repres-setor]" +
 							"  WHERE [cod-regiao]=" + this.CodRegiao +
 							"    AND [cod-area]=" + this.CodArea +
 							"    AND [cod-canal]=" + this.CodCanal +
 							"    AND [cod-setor]=" + this.CodSetor +
+							"    AND [cod-sub-canal]=" + this.CodSubCanal +
 							"    AND [cod-rep]=" + codRep.ToString() + " ";
 			dbAcPro.Update( Sql, "ems2espe", Banco );
 			bool Ret = dbAcPro.Erro.Count <= 0 ? true : false;

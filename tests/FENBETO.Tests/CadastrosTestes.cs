@@ -123,6 +123,19 @@ namespace FENBETO.Tests
 		}
 
 		[Fact]
+		public void Setores_ExcluirRepresMantemOVinculoDoOutroSubCanal()
+		{
+			Setores s = Novo("Setores", "Setor");
+			Setores outro = Novo("Setores", "Setor");
+			outro.CodSubCanal = "6";
+			Assert.True(s.IncluirRepres(1, B));
+			Assert.True(outro.IncluirRepres(1, B));
+			Assert.True(s.ExcluirRepres(1, B));
+			Assert.Equal(6, Q("SELECT CodSubCanal FROM metas_repres_setor").Rows.Cast<DataRow>().Single()[0]);
+			Assert.Equal(6, E("SELECT [cod-sub-canal] FROM pub.[ld-metas-repres-setor]").Rows.Cast<DataRow>().Single()[0]);
+		}
+
+		[Fact]
 		public void Clientes_IncluiDoEmitenteConsultaEExclui()
 		{
 			L("INSERT INTO ldp_emitente VALUES (10, '1', 'ALFA', 'Cliente Alfa')",

@@ -81,6 +81,16 @@ namespace FENBETO.Tests
 		}
 
 		[Fact]
+		public void Metas_AtualizaPrecoDeUmSubCanalMantemOOutro()
+		{
+			Meta("1,2,3,4,5,999999", "IT1", 0, 2);
+			Meta("1,2,3,6,5,999999", "IT1", 0, 2);
+			Assert.True(new Metas().AtualizaPreco(1, 2, 3, 4, 5, "IT1", Mai, 4.5m, B));
+			Assert.Equal("4:4.5,6:2", string.Join(",", Q("SELECT CodSubCanal, Preco FROM metas_metas ORDER BY CodSubCanal").Rows.Cast<DataRow>()
+				.Select(r => r[0] + ":" + Convert.ToString(r[1], System.Globalization.CultureInfo.InvariantCulture))));
+		}
+
+		[Fact]
 		public void Metas_EstatisticasERelatoriosPorFamilia()
 		{
 			MetasDoCanal();
