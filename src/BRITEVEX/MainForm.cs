@@ -7,11 +7,12 @@ using System.Windows.Forms;
 namespace BRITEVEX
 {
     /// <summary>
-    /// 主窗体：菜单取自 b_menu，url 为界面类名 BRITEVEX.&lt;url&gt;，打开后停靠在主区域
+    /// 主窗体：菜单组取自 b_menu，组下界面为工具栏按钮，url 为界面类名 BRITEVEX.&lt;url&gt;，打开后停靠在主区域
     /// </summary>
     public class MainForm : Form
     {
         private MenuStrip menuStrip1;
+        private ToolBar toolBar1;
         private Panel pnl_Main;
         private DataTable dtMenu;
         private System.ComponentModel.IContainer components = null;
@@ -27,24 +28,38 @@ namespace BRITEVEX
             dtMenu = DB.GetSql("select * from b_menu order by num");
             foreach (DataRow dr in dtMenu.Select("parentno='0' and (visible is null or visible<>'n')", "num"))
             {
-                ToolStripMenuItem top = new ToolStripMenuItem(dr["menuname"].ToString());
+                ToolBarProperty items = new ToolBarProperty();
                 foreach (DataRow child in dtMenu.Select("parentno='" + dr["menuno"] + "' and (visible is null or visible<>'n')", "num"))
                 {
                     //本版本没有的界面不进菜单
                     if (ScreenType(child["url"].ToString()) == null)
                         continue;
-                    ToolStripMenuItem item = new ToolStripMenuItem(child["menuname"].ToString());
-                    item.Click += new EventHandler(menuItem_Click);
-                    top.DropDownItems.Add(item);
+                    ToolBarItemProperty item = new ToolBarItemProperty();
+                    item.Caption = child["menuname"].ToString();
+                    item.MethodName = child["url"].ToString();
+                    items.ToolBarItemList.Add(item);
                 }
-                if (top.DropDownItems.Count > 0)
-                    menuStrip1.Items.Add(top);
+                if (items.ToolBarItemList.Count == 0)
+                    continue;
+                ToolStripMenuItem top = new ToolStripMenuItem(dr["menuname"].ToString());
+                top.Tag = items;
+                top.Click += new EventHandler(menuItem_Click);
+                menuStrip1.Items.Add(top);
             }
         }
 
+        //点击菜单组：菜单下的工具栏换成该组界面的按钮
         private void menuItem_Click(object sender, EventArgs e)
         {
-            ShowForm(((ToolStripMenuItem)sender).Text);
+            if (toolBar1 != null)
+                toolBar1.Dispose();
+            toolBar1 = new ToolBar();
+            toolBar1.Name = "toolBar1";
+            toolBar1.Dock = DockStyle.Top;
+            this.Controls.Add(toolBar1);
+            this.Controls.SetChildIndex(toolBar1, 1);
+            toolBar1.ToolsItems = (ToolBarProperty)((ToolStripMenuItem)sender).Tag;
+            toolBar1.Generate();
         }
 
         //按菜单名称打开界面

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using BRITEVEX.Sys;
 using Xunit;
@@ -71,13 +72,15 @@ namespace BRITEVEX.Tests
             MainForm main = new MainForm();
             Global.mainform4 = main;
             main.Show();
-            MenuStrip menu = main.MainMenuStrip;
-            ToolStripMenuItem sys = menu.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "系统管理");
-            Assert.Contains("组织机构管理", sys.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
-            Assert.DoesNotContain(menu.Items.Cast<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.Cast<ToolStripItem>()), i => i.Text == "事件管理");
-
-            main.ShowForm("组织机构管理");
+            ToolStripItemCollection menu = main.MainMenuStrip.Items;
+            menu.Cast<ToolStripItem>().Single(i => i.Text == "系统管理").PerformClick();
+            ToolBarItem[] buttons = main.Controls.Find("toolBar1", false)[0].Controls[0].Controls.Cast<ToolBarItem>().ToArray();
+            Assert.Equal(new[] { "组织机构管理", "操作员管理" }, buttons.Select(b => b.Caption));
+            //点工具栏按钮(其标签)打开界面
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(buttons[0].Controls.OfType<Label>().Single(), new object[] { EventArgs.Empty });
             Assert.IsType<Org>(main.Controls.Find("pnl_Main", false)[0].Controls[0]);
+            menu.Cast<ToolStripItem>().Single(i => i.Text == "基础档案").PerformClick();
+            Assert.Equal(new[] { "商品档案", "员工档案", "会员类型" }, main.Controls.Find("toolBar1", false).Single().Controls[0].Controls.Cast<ToolBarItem>().Select(b => b.Caption));
 
             main.Close();
             Assert.Equal("退出", DB.GetSql("select logtype from sys_userlog where userno='admin'").Rows[0][0].ToString());
