@@ -157,7 +157,6 @@ namespace SMWS
                 case "GetServerTime":
                     return DateTime.Now.ToString();
                 case "DelFile":
-                case "DelFile2":
                     File.Delete(Local(arg));
                     return null;
             }

@@ -1,11 +1,11 @@
 // Stand-in for the two SMS gateways the program sends through: LinkWS (通道 sdk512688, BatchSend) and the
-// sdk105 WebService (mt, balance). One HttpListener on 127.0.0.1:<port> answers both SOAP services
+// sdk105 WebService (mt). One HttpListener on 127.0.0.1:<port> answers both SOAP services
 // (document/literal, namespace http://tempuri.org/, method taken from SOAPAction). It checks the account and
 // password (LinkWS) or the MD5 key of account+password (sdk105, 32 uppercase hex digits as SMS2.getMD5 makes
 // it) and every phone number (11 digits starting with 1), and appends each accepted message to sent.txt
 // beside this program, one line per number: time, number, content (tab-separated).
 // Codes: LinkWS 1 sent, -1 account not registered, -3 wrong password, -4 bad number, -6 bad send time;
-// sdk105 mt echoes the rrid, -2 wrong account or key, -6 bad number or send time; balance gives the count left.
+// sdk105 mt echoes the rrid, -2 wrong account or key, -6 bad number or send time.
 // Usage: mono SmsGateway.exe <port> <account:password> [<account:password> ...]
 using System;
 using System.Collections.Generic;
@@ -21,7 +21,6 @@ static class SmsGateway
 {
     static readonly Dictionary<string, string> accounts = new Dictionary<string, string>();
     static readonly string record = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sent.txt");
-    static int balance = 10000;
 
     static void Main(string[] args)
     {
@@ -62,8 +61,6 @@ static class SmsGateway
             result = BatchSend(Arg(p, "CorpID"), Arg(p, "Pwd"), Arg(p, "Mobile"), Arg(p, "Content"), Arg(p, "SendTime")).ToString();
         else if (method == "mt")
             result = Mt(Arg(p, "sn"), Arg(p, "pwd"), Arg(p, "mobile"), Arg(p, "content"), Arg(p, "stime"), Arg(p, "rrid"));
-        else if (method == "balance")
-            result = KeyOk(Arg(p, "sn"), Arg(p, "pwd")) ? balance.ToString() : "-2";
         else
         {
             ctx.Response.StatusCode = 404;
@@ -142,6 +139,5 @@ static class SmsGateway
             sb.Append(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + numbers[i] + "\t"
                 + contents[contents.Length == 1 ? 0 : i].Replace("\r", " ").Replace("\n", " ") + "\n");
         File.AppendAllText(record, sb.ToString(), new UTF8Encoding(false));
-        balance -= numbers.Length;
     }
 }

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using BRITEVEX.Member;
 using Xunit;
@@ -43,36 +41,8 @@ namespace BRITEVEX.Tests
             main.Show();
             main.ShowForm(caption);
             T screen = (T)Ui.Get<Panel>(main, "pnl_Main").Controls[0];
-            for (int i = 0; i < 250 && Grid(screen).DataSource == null; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
+            Ui.WaitForGrid(screen);
             return screen;
-        }
-
-        static DataGridView Grid(Control root)
-        {
-            return Ui.Get<DataGridView>(root, "dgv");
-        }
-
-        static string[] Column(Control root, string name)
-        {
-            return Grid(root).Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[name].Value)).OrderBy(s => s).ToArray();
-        }
-
-        static void Select(Control root, string column, string value)
-        {
-            DataGridView dgv = Grid(root);
-            dgv.ClearSelection();
-            dgv.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(r.Cells[column].Value) == value).Selected = true;
-        }
-
-        static void DoubleClick(Control root)
-        {
-            DataGridView dgv = Grid(root);
-            typeof(DataGridView).GetMethod("OnCellMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dgv,
-                new object[] { new DataGridViewCellMouseEventArgs(0, dgv.SelectedRows[0].Index, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)) });
         }
 
         //在接着弹出的打开文件对话框(Mono 的 CommonDialog+DialogForm)里填入文件名并打开
@@ -102,28 +72,28 @@ namespace BRITEVEX.Tests
         public void MemberFoundByBrowseNumberOrEmptyBoxEditedAndExported()
         {
             MemberQuery screen = Open<MemberQuery>("会员查询");
-            Assert.Equal(new[] { "M1", "M2" }, Column(screen, "会员号"));
+            Assert.Equal(new[] { "M1", "M2" }, Ui.Column(screen, "会员号", sorted: true));
             On<SelectMember>(f =>
             {
                 Ui.Set(f, "txb_key", "李");
                 Ui.Click(f, "btn_query");
-                Assert.Equal(new[] { "M2" }, Column(f, "会员号"));
-                Grid(f).Rows[0].Selected = true;
+                Assert.Equal(new[] { "M2" }, Ui.Column(f, "会员号"));
+                Ui.Grid(f).Rows[0].Selected = true;
                 Ui.Click(f, "btn_ok");
             });
             Ui.Click(screen, "btn_sm");
             Ui.Click(screen, "btn_query");
-            Assert.Equal(new[] { "M2" }, Column(screen, "会员号"));
+            Assert.Equal(new[] { "M2" }, Ui.Column(screen, "会员号"));
             Ui.Set(screen, "txb_no", "M9");
             Ui.Click(screen, "btn_query");
             Assert.Equal(new[] { "没有满足条件的记录！" }, Ui.Messages);
             Ui.Set(screen, "txb_no", "");
             Ui.Click(screen, "btn_query");
-            Assert.Equal(2, Grid(screen).Rows.Count);
+            Assert.Equal(2, Ui.Grid(screen).Rows.Count);
 
             DB.ExecuteNonQuery("insert into b_worker(workname,type,org,state) values('赵六',1,1,true)");
             DB.ExecuteNonQuery("update member set worker=1,introduce=1 where member_no='M1'");
-            Select(screen, "会员号", "M1");
+            Ui.Select(screen, "会员号", "M1");
             On<ModMember>(f =>
             {
                 Assert.Equal("张三", Ui.Get<TextBox>(f, "txb_name").Text);
@@ -134,16 +104,11 @@ namespace BRITEVEX.Tests
                 dtp.Value = new DateTime(1990, 5, 1);
                 Ui.Click(f, "btn_Save");
             });
-            DoubleClick(screen);
-            Assert.Equal(new[] { "张三丰", "李四" }, Column(screen, "会员姓名"));
+            Ui.DoubleClick(screen);
+            Assert.Equal(new[] { "张三丰", "李四" }, Ui.Column(screen, "会员姓名", sorted: true));
             Assert.Equal("男|1990-05-01|1|1|1", Cell("select sex||'|'||birthday||'|'||MEMBER_GRADE_ID||'|'||worker||'|'||introduce from member where member_no='M1'"));
 
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { Ui.Click(screen, "btn_excel"); }
-            finally { Console.SetOut(console); }
-            string csv = File.ReadAllText(output.ToString().Trim());
+            string csv = Ui.ExportedCsv(screen);
             Assert.Contains("\"会员号\",\"会员姓名\"", csv);
             Assert.Contains("\"M1\",\"张三丰\"", csv);
         }
@@ -152,7 +117,7 @@ namespace BRITEVEX.Tests
         public void PasswordSetTwiceThenTransfersRefuseWrongPasswordAndOverdraft()
         {
             MemberQuery screen = Open<MemberQuery>("会员查询");
-            Select(screen, "会员号", "M1");
+            Ui.Select(screen, "会员号", "M1");
             On<PwdSet>(f =>
             {
                 Ui.Set(f, "txb_pwd", "123");
@@ -194,7 +159,7 @@ namespace BRITEVEX.Tests
             DB.ExecuteNonQuery("insert into charge_history(MEMBER_NO) values('M1')");
             DB.ExecuteNonQuery("insert into s_salemain(saleno,member,org) values('S1','M1',1)");
             MemberQuery screen = Open<MemberQuery>("会员查询");
-            Select(screen, "会员号", "M1");
+            Ui.Select(screen, "会员号", "M1");
             On<ChangeNo>(f =>
             {
                 Ui.Set(f, "txb_newno", "M2");
@@ -204,18 +169,18 @@ namespace BRITEVEX.Tests
             });
             Ui.Click(screen, "btn_lost");
             Assert.Equal(new[] { "该会员号已经存在！", "会员换号成功！" }, Ui.Messages);
-            Assert.Equal(new[] { "M2", "M8" }, Column(screen, "会员号"));
+            Assert.Equal(new[] { "M2", "M8" }, Ui.Column(screen, "会员号", sorted: true));
             Assert.Equal("M8|M8", Cell("select (select MEMBER_NO from charge_history)||'|'||(select member from s_salemain)"));
 
             Ui.Messages.Clear();
             Ui.Answer = DialogResult.Yes;
-            Select(screen, "会员号", "M8");
+            Ui.Select(screen, "会员号", "M8");
             Ui.Click(screen, "btn_del");
-            Select(screen, "会员号", "M2");
+            Ui.Select(screen, "会员号", "M2");
             Ui.Click(screen, "btn_del");
             Assert.Equal("该会员存在业务记录，无法删除！", Ui.Messages[0]);
             Assert.Equal("会员删除成功！", Ui.Messages.Last());
-            Assert.Equal(new[] { "M8" }, Column(screen, "会员号"));
+            Assert.Equal(new[] { "M8" }, Ui.Column(screen, "会员号"));
         }
 
         [Fact]
@@ -235,7 +200,7 @@ namespace BRITEVEX.Tests
             }
             Assert.Equal(new[] { "成功导入 2 个会员！", "成功导入 2 个会员！\r\n以下会员号已经存在，未导入：Y1" }, Ui.Messages);
             Ui.Click(screen, "btn_query");
-            Assert.Equal(new[] { "M1", "M2", "X1", "X2", "Y1", "Y2" }, Column(screen, "会员号"));
+            Assert.Equal(new[] { "M1", "M2", "X1", "X2", "Y1", "Y2" }, Ui.Column(screen, "会员号", sorted: true));
             Assert.Equal("王五|男|13800000003|1990-05-01|普通会员", Cell("select member_name||'|'||sex||'|'||mobile||'|'||birthday||'|'||GRADE_NAME from member a, member_grade b where a.MEMBER_GRADE_ID=b.MEMBER_GRADE_ID and member_no='Y1'"));
         }
 
@@ -248,7 +213,7 @@ namespace BRITEVEX.Tests
             string saved = Path.Combine(Application.StartupPath, "Photo", "M1.jpg");
             File.Delete(saved);
             MemberQuery screen = Open<MemberQuery>("会员查询");
-            Select(screen, "会员号", "M1");
+            Ui.Select(screen, "会员号", "M1");
             bool stored = false, shown = false, cleared = false;
             On<Photo>(f =>
             {
@@ -271,20 +236,20 @@ namespace BRITEVEX.Tests
             DB.ExecuteNonQuery("insert into s_bonusmain(bonusno,member,bonus,bonustime,operator,org) values('B1','M1',30,'2024-01-02 10:00:00','admin',1),('B2','M2',5,'2024-01-03 10:00:00','admin',2)");
             DB.ExecuteNonQuery("insert into s_bonusdetail(bonusno,score,num,subscore) values('B1',10,3,30)");
             BonusQuery screen = Open<BonusQuery>("积分兑换查询");
-            Assert.Equal(new[] { "B1" }, Column(screen, "兑换单号"));
+            Assert.Equal(new[] { "B1" }, Ui.Column(screen, "兑换单号"));
             Ui.Answer = DialogResult.Yes;
             On<BonusDetail>(f =>
             {
-                Grid(f).Rows[0].Selected = true;
+                Ui.Grid(f).Rows[0].Selected = true;
                 Ui.Click(f, "btn_cancal");
-                Grid(f).Rows[0].Selected = true;
+                Ui.Grid(f).Rows[0].Selected = true;
                 Ui.Click(f, "btn_cancal");
                 f.Close();
             });
-            Select(screen, "兑换单号", "B1");
-            DoubleClick(screen);
+            Ui.Select(screen, "兑换单号", "B1");
+            Ui.DoubleClick(screen);
             Assert.Equal(new[] { "兑换记录注销成功！", "该兑换记录已经被注销！" }, Ui.Messages.Skip(1));
-            Assert.Equal(new[] { "0" }, Column(screen, "兑换积分"));
+            Assert.Equal(new[] { "0" }, Ui.Column(screen, "兑换积分"));
             Assert.Equal("80", Cell("select bonus from member where member_no='M1'"));
         }
 

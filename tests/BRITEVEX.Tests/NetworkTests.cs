@@ -89,12 +89,7 @@ namespace BRITEVEX.Tests
             //会员查询在网络版显示机构列
             DB.ExecuteNonQuery("insert into member(member_no,member_name,org,MEMBER_GRADE_ID) values(?,?,?,?)", "M1", "张三", 1, 1);
             host = Ui.Host(new BRITEVEX.Member.MemberQuery());
-            dgv = Ui.Get<DataGridView>(host, "dgv");
-            for (int i = 0; i < 250 && dgv.DataSource == null; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
+            dgv = Ui.WaitForGrid(host);
             Assert.True(dgv.Columns["机构"].Visible);
             Assert.Equal("总店", dgv.Rows[0].Cells["机构"].Value);
             host.Close();

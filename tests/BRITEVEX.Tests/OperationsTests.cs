@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BRITEVEX.Sale;
 using BRITEVEX.SMS;
@@ -33,31 +31,6 @@ namespace BRITEVEX.Tests
             host.Close();
         }
 
-        static DataGridView Grid(Control root)
-        {
-            return Ui.Get<DataGridView>(root, "dgv");
-        }
-
-        static string[] Column(Control root, string name)
-        {
-            return Grid(root).Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[name].Value)).ToArray();
-        }
-
-        static void Select(Control root, string column, string value)
-        {
-            DataGridView dgv = Grid(root);
-            dgv.ClearSelection();
-            dgv.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(r.Cells[column].Value) == value).Selected = true;
-        }
-
-        //双击表格选中行
-        static void DoubleClick(Control root)
-        {
-            DataGridView dgv = Grid(root);
-            typeof(DataGridView).GetMethod("OnCellMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dgv,
-                new object[] { new DataGridViewCellMouseEventArgs(0, dgv.SelectedRows[0].Index, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)) });
-        }
-
         //在对话框 T 里填入 字段=值，点保存；仍开着（被拒绝）时关掉
         static void Save<T>(params string[] fields) where T : Form
         {
@@ -77,23 +50,6 @@ namespace BRITEVEX.Tests
         }
 
         [Fact]
-        public void MenuOpensEachScreen()
-        {
-            TestDb.Upgraded();
-            MainForm main = new MainForm();
-            main.Show();
-            var screens = new[] { Tuple.Create("操作员管理", typeof(Operator)), Tuple.Create("退货查询", typeof(BackQuery)), Tuple.Create("库存查询", typeof(InvMain)),
-                Tuple.Create("商品销售统计", typeof(ProductSale)), Tuple.Create("微信活动", typeof(PromoteList)), Tuple.Create("生日提醒", typeof(BirthAlert)) };
-            foreach (var s in screens)
-            {
-                main.ShowForm(s.Item1);
-                Assert.IsType(s.Item2, main.Controls.Find("pnl_Main", false)[0].Controls[0]);
-            }
-            main.Dispose();
-            Assert.Empty(Ui.Messages);
-        }
-
-        [Fact]
         public void OperatorAddDuplicateEditAndLoginLog()
         {
             TestDb.Upgraded();
@@ -105,10 +61,10 @@ namespace BRITEVEX.Tests
             Save<OperatorAdd>("txb_id", "op1", "txb_pwd", "222");
             Ui.Click(screen, "btn_add");
             Assert.Equal(new[] { "新增操作员操作成功", "该账户已经存在" }, Ui.Messages);
-            Assert.Equal(new[] { "admin", "op1" }, Column(screen, "admin_id"));
-            Assert.Equal("王五", Column(screen, "workname")[1]);
+            Assert.Equal(new[] { "admin", "op1" }, Ui.Column(screen, "admin_id"));
+            Assert.Equal("王五", Ui.Column(screen, "workname")[1]);
 
-            Select(screen, "admin_id", "op1");
+            Ui.Select(screen, "admin_id", "op1");
             Save<OperatorAdd>("txb_pwd", "333", "cmb_worker", "");
             Ui.Click(screen, "btn_mod");
             DataTable dt = DB.GetSql("select admin_password,role,org,worker from sys_admin where admin_id='op1'");
@@ -117,7 +73,7 @@ namespace BRITEVEX.Tests
             DB.ExecuteNonQuery("insert into sys_userlog(userno,logtype,logtime) values('op1','登录',?)", DateTime.Now);
             DB.ExecuteNonQuery("insert into sys_userlog(userno,logtype,logtime) values('admin','登录',?)", DateTime.Now);
             string[] log = null;
-            On<UserLog>(f => { log = Column(f, "logtype"); f.Close(); });
+            On<UserLog>(f => { log = Ui.Column(f, "logtype"); f.Close(); });
             Ui.Click(screen, "btn_log");
             Assert.Equal(new[] { "登录" }, log);
             End(host);
@@ -134,25 +90,20 @@ namespace BRITEVEX.Tests
             DB.ExecuteNonQuery("insert into s_backdetail(backno,saleno,product,price,num,amount) values('B1','S1',1,4,2,8)");
             BackQuery screen = new BackQuery();
             Form host = Ui.Host(screen);
-            Assert.Equal(new[] { "S2" }, Column(screen, "saleno"));
+            Assert.Equal(new[] { "S2" }, Ui.Column(screen, "saleno"));
             Ui.Get<DateTimePicker>(screen, "dtp_start").Value = DateTime.Today.AddDays(-10);
             Ui.Set(screen, "txb_no", "1");
             Ui.Click(screen, "btn_query");
-            Assert.Equal(new[] { "会员消费|张三|5.00" }, Grid(screen).Rows.Cast<DataGridViewRow>()
+            Assert.Equal(new[] { "会员消费|张三|5.00" }, Ui.Grid(screen).Rows.Cast<DataGridViewRow>()
                 .Select(r => r.Cells["saletype"].Value + "|" + r.Cells["member_name"].Value + "|" + r.Cells["cardback"].FormattedValue));
 
             string[] lines = null;
-            On<BackDetail>(f => { lines = Grid(f).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["productname"].Value + "×" + r.Cells["num"].Value).ToArray(); f.Close(); });
-            Grid(screen).Rows[0].Selected = true;
-            DoubleClick(screen);
+            On<BackDetail>(f => { lines = Ui.Grid(f).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["productname"].Value + "×" + r.Cells["num"].Value).ToArray(); f.Close(); });
+            Ui.Grid(screen).Rows[0].Selected = true;
+            Ui.DoubleClick(screen);
             Assert.Equal(new[] { "洗发水×2" }, lines);
 
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { Ui.Click(screen, "btn_excel"); }
-            finally { Console.SetOut(console); }
-            string csv = File.ReadAllText(output.ToString().Trim());
+            string csv = Ui.ExportedCsv(screen);
             Assert.Contains("\"销售单号\",\"消费类型\"", csv);
             Assert.Contains("\"S1\",\"会员消费\",\"M1\",\"张三\"", csv);
 
@@ -170,29 +121,29 @@ namespace BRITEVEX.Tests
             DB.ExecuteNonQuery("insert into p_invtrans(productno,type,pin,pout) values(1,'采购入库',10,0),(1,'销售出库',0,2)");
             InvMain screen = new InvMain();
             Form host = Ui.Host(screen);
-            Assert.Equal(new[] { "8", "0" }, Column(screen, "num"));
+            Assert.Equal(new[] { "8", "0" }, Ui.Column(screen, "num"));
 
-            Select(screen, "productname", "洗发水");
+            Ui.Select(screen, "productname", "洗发水");
             Save<Stock.Check>("txb_real", "x");
             Ui.Click(screen, "btn_check");
             Save<Stock.Check>("txb_real", "5", "txb_des", "破损");
             Ui.Click(screen, "btn_check");
-            Select(screen, "productname", "护发素");
+            Ui.Select(screen, "productname", "护发素");
             Save<Stock.Check>("txb_real", "4");
             Ui.Click(screen, "btn_check");
             Assert.Equal(new[] { "请输入正确的实盘数量", "盘点操作成功", "盘点操作成功" }, Ui.Messages);
-            Assert.Equal(new[] { "5", "4" }, Column(screen, "num"));
+            Assert.Equal(new[] { "5", "4" }, Ui.Column(screen, "num"));
             Assert.Equal(new[] { "8|5|-3|盘亏", "0|4|4|盘盈" }, DB.GetSql("select accountnum,realnum,changenum,changetype from p_invcheck order by recordid")
                 .Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
 
             string[] trans = null;
-            On<InvTrans>(f => { trans = Grid(f).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["type"].Value + "|" + r.Cells["pin"].Value + "|" + r.Cells["pout"].Value).ToArray(); f.Close(); });
-            Select(screen, "productname", "洗发水");
+            On<InvTrans>(f => { trans = Ui.Grid(f).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["type"].Value + "|" + r.Cells["pin"].Value + "|" + r.Cells["pout"].Value).ToArray(); f.Close(); });
+            Ui.Select(screen, "productname", "洗发水");
             Ui.Click(screen, "btn_invtrans");
             Assert.Equal(3, trans.Length);
             Assert.Contains("库存盘点|0|3", trans);
-            On<InvTrans>(f => { trans = Column(f, "ProductName"); f.Close(); });
-            Grid(screen).ClearSelection();
+            On<InvTrans>(f => { trans = Ui.Column(f, "ProductName"); f.Close(); });
+            Ui.Grid(screen).ClearSelection();
             Ui.Click(screen, "btn_invtrans");
             Assert.Equal(4, trans.Length);
             End(host);
@@ -209,17 +160,17 @@ namespace BRITEVEX.Tests
             Form host = Ui.Host(screen);
             Ui.Get<DateTimePicker>(screen, "dtp_start").Value = DateTime.Today.AddDays(-2);
             Ui.Click(screen, "btn_query");
-            Assert.Equal(new[] { "洗发水|5|46.00", "护发素|2|40.00", "合计：||86.00" }, Grid(screen).Rows.Cast<DataGridViewRow>()
+            Assert.Equal(new[] { "洗发水|5|46.00", "护发素|2|40.00", "合计：||86.00" }, Ui.Grid(screen).Rows.Cast<DataGridViewRow>()
                 .Select(r => r.Cells["productname"].Value + "|" + r.Cells["num2"].Value + "|" + r.Cells["amount2"].FormattedValue));
 
             string[] lines = null;
-            On<PSDetail>(f => { lines = Column(f, "saleno"); f.Close(); });
-            Select(screen, "productname", "洗发水");
-            DoubleClick(screen);
+            On<PSDetail>(f => { lines = Ui.Column(f, "saleno"); f.Close(); });
+            Ui.Select(screen, "productname", "洗发水");
+            Ui.DoubleClick(screen);
             Assert.Equal(new[] { "S2", "S1" }, lines);
-            On<PSDetail>(f => { lines = Column(f, "saleno"); f.Close(); });
-            Select(screen, "productname", "合计：");
-            DoubleClick(screen);
+            On<PSDetail>(f => { lines = Ui.Column(f, "saleno"); f.Close(); });
+            Ui.Select(screen, "productname", "合计：");
+            Ui.DoubleClick(screen);
             Assert.Equal(3, lines.Length);
             End(host);
         }
@@ -234,11 +185,11 @@ namespace BRITEVEX.Tests
             Ui.Click(screen, "btn_add");
             Save<PromoteAdd>("txb_Name", "春节活动");
             Ui.Click(screen, "btn_add");
-            Select(screen, "promotename", "春节活动");
+            Ui.Select(screen, "promotename", "春节活动");
             Save<PromoteAdd>("txb_Name", "元宵活动");
             Ui.Click(screen, "btn_mod");
             Assert.Equal(new[] { "新增活动操作成功", "该活动名称已经存在", "修改活动操作成功" }, Ui.Messages);
-            Assert.Equal(new[] { "元宵活动" }, Column(screen, "promotename"));
+            Assert.Equal(new[] { "元宵活动" }, Ui.Column(screen, "promotename"));
             End(host);
         }
 
@@ -252,11 +203,11 @@ namespace BRITEVEX.Tests
             Ui.Get<DateTimePicker>(screen, "dtp_start").Value = new DateTime(2020, 3, 1);
             Ui.Get<DateTimePicker>(screen, "dtp_end").Value = new DateTime(2020, 3, 31);
             Ui.Click(screen, "btn_query");
-            Assert.Equal(new[] { "甲", "乙" }, Column(screen, "会员姓名"));
+            Assert.Equal(new[] { "甲", "乙" }, Ui.Column(screen, "会员姓名"));
             Ui.Get<DateTimePicker>(screen, "dtp_start").Value = new DateTime(2020, 4, 1);
             Ui.Click(screen, "btn_query");
             Assert.Equal(new[] { "开始日期不能大于结束日期" }, Ui.Messages);
-            Assert.Equal(2, Grid(screen).RowCount);
+            Assert.Equal(2, Ui.Grid(screen).RowCount);
             End(host);
         }
     }

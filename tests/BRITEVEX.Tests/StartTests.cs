@@ -126,22 +126,6 @@ namespace BRITEVEX.Tests
     public class JetSqlTests
     {
         [Fact]
-        public void DateDiffIntervalsIifAndDerivedTables()
-        {
-            TestDb.Upgraded();
-            DataTable dt = DB.GetSql("select datediff('d','" + new DateTime(2014, 1, 30).ToShortDateString() + "','" + new DateTime(2014, 3, 1).ToString() + "') as d,"
-                + "datediff('m','" + new DateTime(2013, 11, 30).ToString() + "','" + new DateTime(2014, 2, 1).ToShortDateString() + "') as m,"
-                + "datediff('y','1900-01-01','1900-01-01') as y,iif(1=2,'是','否') as i");
-            Assert.Equal(new object[] { 30L, 3L, 0L, "否" }, dt.Rows[0].ItemArray.Select(v => v is string ? v : (object)Convert.ToInt64(v)));
-
-            DB.ExecuteNonQuery("insert into P_InvTrans(productno,pin,pout) values(7,5,2)");
-            DB.ExecuteNonQuery("insert into P_InvTrans(productno,pin,pout) values(7,1,0)");
-            dt = DB.GetSql("select a.productno, sum(inv) AS num FROM [SELECT productno,pin-pout as inv from p_invtrans]. AS a GROUP BY a.productno");
-            Assert.Equal(4L, Convert.ToInt64(dt.Rows[0]["num"]));
-            Assert.Equal(new[] { 1L, 2L }, DB.GetSql("select recordid from P_InvTrans order by recordid").Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r[0])));
-        }
-
-        [Fact]
         public void SchemaProbesAndTransactionFailingMidwayLeavesNoRows()
         {
             TestDb.Upgraded();

@@ -97,6 +97,57 @@ namespace BRITEVEX.Tests
             Application.DoEvents();
             return f;
         }
+
+        public static DataGridView Grid(Control root)
+        {
+            return Get<DataGridView>(root, "dgv");
+        }
+
+        //等表格有了数据源：会员查询在后台线程取数后才填表
+        public static DataGridView WaitForGrid(Control root)
+        {
+            DataGridView dgv = Grid(root);
+            for (int i = 0; i < 250 && dgv.DataSource == null; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return dgv;
+        }
+
+        //一列各行的文字，按表格的顺序；sorted 时排好序（界面不定顺序时用）
+        public static string[] Column(Control root, string name, bool sorted = false)
+        {
+            IEnumerable<string> cells = Grid(root).Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[name].Value));
+            return (sorted ? cells.OrderBy(s => s) : cells).ToArray();
+        }
+
+        //只选中 column 列为 value 的第一行
+        public static void Select(Control root, string column, string value)
+        {
+            DataGridView dgv = Grid(root);
+            dgv.ClearSelection();
+            dgv.Rows.Cast<DataGridViewRow>().First(r => Convert.ToString(r.Cells[column].Value) == value).Selected = true;
+        }
+
+        //双击表格选中行
+        public static void DoubleClick(Control root)
+        {
+            DataGridView dgv = Grid(root);
+            typeof(DataGridView).GetMethod("OnCellMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dgv,
+                new object[] { new DataGridViewCellMouseEventArgs(0, dgv.SelectedRows[0].Index, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)) });
+        }
+
+        //点“数据导出”(btn_excel)：Excel 替身把表存成 .csv 并打印其路径，返回该文件的内容
+        public static string ExportedCsv(Control root)
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try { Click(root, "btn_excel"); }
+            finally { Console.SetOut(console); }
+            return File.ReadAllText(output.ToString().Trim());
+        }
     }
 
     /// <summary>A new FENBETO.dat from FENBETO.sql, brought up to date by the program's own start-up.</summary>
