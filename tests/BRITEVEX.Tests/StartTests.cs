@@ -74,13 +74,14 @@ namespace BRITEVEX.Tests
             main.Show();
             ToolStripItemCollection menu = main.MainMenuStrip.Items;
             menu.Cast<ToolStripItem>().Single(i => i.Text == "系统管理").PerformClick();
-            ToolBarItem[] buttons = main.Controls.Find("toolBar1", false)[0].Controls[0].Controls.Cast<ToolBarItem>().ToArray();
-            Assert.Equal(new[] { "组织机构管理", "操作员管理" }, buttons.Select(b => b.Caption));
+            //菜单下的工具栏(每次点菜单组都换成新的)上的按钮
+            Func<ToolBarItem[]> buttons = () => main.Controls.Find("toolBar1", false).Single().Controls[0].Controls.Cast<ToolBarItem>().ToArray();
+            Assert.Equal(new[] { "组织机构管理", "操作员管理" }, buttons().Select(b => b.Caption));
             //点工具栏按钮(其标签)打开界面
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(buttons[0].Controls.OfType<Label>().Single(), new object[] { EventArgs.Empty });
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(buttons()[0].Controls.OfType<Label>().Single(), new object[] { EventArgs.Empty });
             Assert.IsType<Org>(main.Controls.Find("pnl_Main", false)[0].Controls[0]);
             menu.Cast<ToolStripItem>().Single(i => i.Text == "基础档案").PerformClick();
-            Assert.Equal(new[] { "商品档案", "员工档案", "会员类型" }, main.Controls.Find("toolBar1", false).Single().Controls[0].Controls.Cast<ToolBarItem>().Select(b => b.Caption));
+            Assert.Equal(new[] { "商品档案", "员工档案", "会员类型" }, buttons().Select(b => b.Caption));
 
             main.Close();
             Assert.Equal("退出", DB.GetSql("select logtype from sys_userlog where userno='admin'").Rows[0][0].ToString());
