@@ -48,6 +48,12 @@ namespace FENBETO
             // a new statement with its own parameter set.
             dbAcess.execQueryUpdate(Sql, Banco);
 
+            if (dbAcess.Erros.Count > 0)
+            {
+                Erros.Add("BloqueioMeta.Incluir: " + dbAcess.Erros[0].ToString());
+                return false;
+            }
+
             //Salva no historico
             Sql = "INSERT INTO fenbeto_bloq_meta_itemfam_hist (itCodFam,tpItem,dtAcao,flAcao,cdUsuario) " +
                   "      VALUES                          (@itCodFam,@tpItem,GETDATE(),@flAcao,@cdUsuario) ";
@@ -59,8 +65,6 @@ namespace FENBETO
 
             dbAcess.execQueryUpdate(Sql, Banco);
 
-            // This one check covers both inserts, so an error from either makes the method return
-            // false.
             if (dbAcess.Erros.Count > 0)
             {
                 Erros.Add("BloqueioMeta.Incluir: " + dbAcess.Erros[0].ToString());
@@ -77,8 +81,8 @@ namespace FENBETO
 
         /// <summary>
         /// The block row is deleted first and the history row is written only if the delete raised
-        /// no error. An error from the history insert is not checked, so this returns true even
-        /// then.
+        /// no error. An error from the history insert makes this return false, with the row
+        /// already deleted.
         /// </summary>
         public bool Excluir(string user, string Banco)
         {
@@ -112,6 +116,12 @@ namespace FENBETO
             dbAcess.addParam("@cdUsuario", user);
 
             dbAcess.execQueryUpdate(Sql, Banco);
+
+            if (dbAcess.Erros.Count > 0)
+            {
+                Erros.Add("BloqueioMetas.Excluir: " + dbAcess.Erros[0].ToString());
+                return false;
+            }
 
             return true;
         }
@@ -174,7 +184,7 @@ namespace FENBETO
         /// </summary>
         public bool Localizar(string Banco)
         {
-            DsBloqMeta.Clear();
+            DsBloqMeta = new DataSet();
             Erros.Clear();
 
             Sql = "SELECT * FROM fenbeto_bloq_meta_itemfam " +
@@ -199,7 +209,7 @@ namespace FENBETO
         /// </summary>
         public DataSet PesquisaHistoricoItem(string Banco)
         {
-            DsBloqMeta.Clear();
+            DsBloqMeta = new DataSet();
             Erros.Clear();
 
             Sql = "SELECT * FROM fenbeto_bloq_meta_itemfam_hist WHERE itCodFam = '" + Aspas(Funcoes.getString(this.ItCodFam)) + "' " +
@@ -223,7 +233,7 @@ namespace FENBETO
         /// </summary>
         public DataSet PesquisaItensFamilia(string TipoLista, string Banco)
         {
-            DsBloqMeta.Clear();
+            DsBloqMeta = new DataSet();
             Erros.Clear();
 
             if (TipoLista == "I")
@@ -252,17 +262,19 @@ namespace FENBETO
         /// </summary>
         public DataSet PesquisaBloqueados(string rbTpItem, string Banco)
         {
-            DsBloqMeta.Clear();
+            DsBloqMeta = new DataSet();
             Erros.Clear();
 
             if (rbTpItem == "I")
                 Sql = "SELECT itCodFam,tpItem,descItem " +
                       "  FROM fenbeto_bloq_meta_itemfam a " +
-                        "  INNER JOIN ldp_item b ON (b.itCodigo=a.itCodFam) ";
+                        "  INNER JOIN ldp_item b ON (b.itCodigo=a.itCodFam) " +
+                        " WHERE a.tpItem = 'I' ";
             else
                 Sql = "select fmCodigo as itCodFam,'F' as tpItem,descricao as descItem "+
                         "from ldp_familia c "+
-                        "inner join fenbeto_bloq_meta_itemfam d on (d.itCodFam=c.fmCodigo)";
+                        "inner join fenbeto_bloq_meta_itemfam d on (d.itCodFam=c.fmCodigo) "+
+                        "where d.tpItem = 'F'";
 
             DsBloqMeta = dbAcess.execSql(Sql, Banco);
 

@@ -214,9 +214,8 @@ namespace FENBETO
 
     public bool Localizar(string Banco)
     {
-      // The result is replaced by a fresh DataSet below, so on an error the DataSet object held
-      // before is left cleared.
-      DsCanais.Clear();
+      // A new DataSet, so the one that Pesquisa handed to the caller keeps its rows.
+      DsCanais = new DataSet();
       Erros.Clear();
 
       if (!CodCanalNumerico("Canais.Localizar"))

@@ -352,7 +352,7 @@ namespace FENBETO
 		/// </summary>
 		public bool Incluir(int emitente, string Banco)
 		{
-			DsClientes.Clear();
+			DsClientes = new DataSet();
 			Erros.Clear();
 
 			//buscando os dados para inclusao do cliente

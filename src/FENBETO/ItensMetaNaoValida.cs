@@ -126,7 +126,7 @@ namespace FENBETO
 
                 if (db.Erro.Count > 0)
                 {
-                    Erros = "ItensMetaNaoValida.ReplicarDadosMes2: " + db.Erro;
+                    Erros = "ItensMetaNaoValida.ReplicarDadosMes2: " + db.Erro[0].ToString();
                     return false;
                 }
             }
@@ -161,7 +161,7 @@ namespace FENBETO
 
             if (db.Erro.Count > 0)
             {
-                Erros = "ItensMetaNaoValida.ReplicarDadosMes2: " + db.Erro;
+                Erros = "ItensMetaNaoValida.ReplicarDadosMes2: " + db.Erro[0].ToString();
                 return false;
             }
             return true;

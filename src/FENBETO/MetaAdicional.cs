@@ -130,7 +130,7 @@ namespace FENBETO
         public bool AtualizaMetaAddCanal(DateTime per, String it, String can, String reg,  String are, String sub, String set, decimal volumeAdic, string Banco)
         {
             Erros.Clear();
-            DsMetaAdicional.Clear();
+            DsMetaAdicional = new DataSet();
 
             Sql = @"SELECT m.*, 	" + volumeAdic.ToString(CultureInfo.InvariantCulture) + @" as volumeADD   FROM metas_metas m " +
                @" WHERE m.Periodo = '" + Funcoes.getDataSql(per) + @"'    AND m.Item = '" + Aspas(it) + @"'" +
@@ -154,8 +154,9 @@ namespace FENBETO
                           @"    AND [cod-setor]=" + DsMetaAdicional.Tables[0].Rows[k]["codSetor"].ToString() +
                           @"   AND [cod-cliente]=" + DsMetaAdicional.Tables[0].Rows[k]["codCliente"].ToString() +
                           @"   AND [periodo]='" + Funcoes.getDataSql(Funcoes.convData(DsMetaAdicional.Tables[0].Rows[k]["periodo"])) + @"'" +
-                          @"    AND [it-codigo]='" + DsMetaAdicional.Tables[0].Rows[k]["item"].ToString() + @"' ";
+                          @"    AND [it-codigo]=@Item ";
 
+                    dbAceDatasul.addParam("@Item", DsMetaAdicional.Tables[0].Rows[k]["item"].ToString());
                     DsVerificaExist = dbAceDatasul.ExecSql(Sql, "ems2espe", Banco);
 
                     if (dbAceDatasul.Erro.Count > 0)
@@ -171,12 +172,12 @@ namespace FENBETO
                               @"  (" + DsMetaAdicional.Tables[0].Rows[k]["codCanal"].ToString() + " ," + DsMetaAdicional.Tables[0].Rows[k]["codRegiao"].ToString() + " ,"
                                    + DsMetaAdicional.Tables[0].Rows[k]["codArea"].ToString() + " ," + DsMetaAdicional.Tables[0].Rows[k]["codSubCanal"].ToString() + " ,"
                                    + DsMetaAdicional.Tables[0].Rows[k]["codSetor"].ToString() + " ," + DsMetaAdicional.Tables[0].Rows[k]["codCliente"].ToString() + " ,'"
-                                   + Funcoes.getDataSql(Funcoes.convData(DsMetaAdicional.Tables[0].Rows[k]["periodo"])) + @"'  ,'"
-                                   + DsMetaAdicional.Tables[0].Rows[k]["item"].ToString() + @"'  ,"
+                                   + Funcoes.getDataSql(Funcoes.convData(DsMetaAdicional.Tables[0].Rows[k]["periodo"])) + @"'  ,@Item  ,"
                                    + DsMetaAdicional.Tables[0].Rows[k]["volume"].ToString().Replace(",", ".") + @"  ,"
                                    + DsMetaAdicional.Tables[0].Rows[k]["volumeADD"].ToString().Replace(",", ".") + @"  ,"
                                    + DsMetaAdicional.Tables[0].Rows[k]["preco"].ToString().Replace(",", ".") + @" )";
 
+                        dbAceDatasul.addParam("@Item", DsMetaAdicional.Tables[0].Rows[k]["item"].ToString());
                         dbAceDatasul.Update(Sql, "ems2espe", Banco);
                         if (dbAceDatasul.Erro.Count > 0)
                         {
@@ -194,8 +195,9 @@ namespace FENBETO
                               @"    AND [cod-setor]=" + DsMetaAdicional.Tables[0].Rows[k]["codSetor"].ToString() +
                               @"   AND [cod-cliente]=" + DsMetaAdicional.Tables[0].Rows[k]["codCliente"].ToString() +
                               @"   AND [periodo]='" + Funcoes.getDataSql(Funcoes.convData(DsMetaAdicional.Tables[0].Rows[k]["periodo"])) + @"'" +
-                              @"    AND [it-codigo]='" + DsMetaAdicional.Tables[0].Rows[k]["item"].ToString() + @"' ";
+                              @"    AND [it-codigo]=@Item ";
 
+                        dbAceDatasul.addParam("@Item", DsMetaAdicional.Tables[0].Rows[k]["item"].ToString());
                         dbAceDatasul.Update(Sql, "ems2espe", Banco);
                         if (dbAceDatasul.Erro.Count > 0)
                         {
@@ -205,14 +207,14 @@ namespace FENBETO
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception e) { Erros.Add("MetaAdicional.AtualizaMetaAddDatasul: " + e.Message); return false; }
             return true;
         }
 
         public bool CadastrarMetaItem(DateTime periodo, String item, string Banco)
         {
             Erros.Clear();
-            DsMetaAdicional.Clear();
+            DsMetaAdicional = new DataSet();
             if (periodo.Day > 1)
             {
                 periodo = periodo.AddDays(1 - periodo.Day);
@@ -234,7 +236,7 @@ namespace FENBETO
         public bool ExportarMetas(DateTime periodo, string Banco)
         {
             Erros.Clear();
-            DsMetaAdicional.Clear();
+            DsMetaAdicional = new DataSet();
 
             Sql = @" SELECT CodCanal, CodRegiao, CodArea, CodSubCanal, CodSetor, CodCliente,
                         Periodo, Item, ROUND(m.Volume,0) as Volume, Preco
@@ -265,8 +267,9 @@ namespace FENBETO
                           @"    AND [cod-setor]=" + DsMetaAdicional.Tables[0].Rows[k]["codSetor"].ToString() +
                           @"   AND [cod-cliente]=" + DsMetaAdicional.Tables[0].Rows[k]["codCliente"].ToString() +
                           @"   AND [periodo]='" + Funcoes.getDataSql(Funcoes.convData(DsMetaAdicional.Tables[0].Rows[k]["periodo"])) + @"'" +
-                          @"    AND [it-codigo]='" + DsMetaAdicional.Tables[0].Rows[k]["item"].ToString() + @"' ";
+                          @"    AND [it-codigo]=@Item ";
 
+                    dbAceDatasul.addParam("@Item", DsMetaAdicional.Tables[0].Rows[k]["item"].ToString());
                     DsVerificaExist = dbAceDatasul.ExecSql(Sql, "ems2espe", Banco);
 
                     if (dbAceDatasul.Erro.Count > 0)
@@ -281,11 +284,11 @@ namespace FENBETO
                               @"  (" + DsMetaAdicional.Tables[0].Rows[k]["codCanal"].ToString() + " ," + DsMetaAdicional.Tables[0].Rows[k]["codRegiao"].ToString() + " ,"
                                    + DsMetaAdicional.Tables[0].Rows[k]["codArea"].ToString() + " ," + DsMetaAdicional.Tables[0].Rows[k]["codSubCanal"].ToString() + " ,"
                                    + DsMetaAdicional.Tables[0].Rows[k]["codSetor"].ToString() + " ," + DsMetaAdicional.Tables[0].Rows[k]["codCliente"].ToString() + " ,'"
-                                   + Funcoes.getDataSql(Funcoes.convData(DsMetaAdicional.Tables[0].Rows[k]["periodo"])) + @"'  ,'"
-                                   + DsMetaAdicional.Tables[0].Rows[k]["item"].ToString() + @"'  ,"
+                                   + Funcoes.getDataSql(Funcoes.convData(DsMetaAdicional.Tables[0].Rows[k]["periodo"])) + @"'  ,@Item  ,"
                                    + DsMetaAdicional.Tables[0].Rows[k]["volume"].ToString().Replace(",", ".") + @"  ,"
                                    + DsMetaAdicional.Tables[0].Rows[k]["preco"].ToString().Replace(",", ".") + @" )";
 
+                        dbAceDatasul.addParam("@Item", DsMetaAdicional.Tables[0].Rows[k]["item"].ToString());
                         dbAceDatasul.Update(Sql, "ems2espe", Banco);
                         if (dbAceDatasul.Erro.Count > 0)
                         {
@@ -304,8 +307,9 @@ namespace FENBETO
                               @"    AND [cod-setor]=" + DsMetaAdicional.Tables[0].Rows[k]["codSetor"].ToString() +
                               @"   AND [cod-cliente]=" + DsMetaAdicional.Tables[0].Rows[k]["codCliente"].ToString() +
                               @"   AND [periodo]='" + Funcoes.getDataSql(Funcoes.convData(DsMetaAdicional.Tables[0].Rows[k]["periodo"])) + @"'" +
-                              @"    AND [it-codigo]='" + DsMetaAdicional.Tables[0].Rows[k]["item"].ToString() + @"' ";
+                              @"    AND [it-codigo]=@Item ";
 
+                        dbAceDatasul.addParam("@Item", DsMetaAdicional.Tables[0].Rows[k]["item"].ToString());
                         dbAceDatasul.Update(Sql, "ems2espe", Banco);
                         if (dbAceDatasul.Erro.Count > 0)
                         {
@@ -315,7 +319,7 @@ namespace FENBETO
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception e) { Erros.Add("MetaAdicional.ExportarMetas: " + e.Message); return false; }
             return true;
         }
 
@@ -343,7 +347,8 @@ namespace FENBETO
                       ", " + Funcoes.getInt(DsMetasAdd.Tables[0].Rows[i]["cod-area"].ToString()) +
                       ", " + Funcoes.getInt(DsMetasAdd.Tables[0].Rows[i]["cod-sub-canal"].ToString()) +
                       ", " + Funcoes.getInt(DsMetasAdd.Tables[0].Rows[i]["cod-setor"].ToString()) +
-                      ", '" + Funcoes.getDataSqlN(periodo) + "', '" + Funcoes.getString(DsMetasAdd.Tables[0].Rows[i]["it-codigo"]) +"', "+ DsMetasAdd.Tables[0].Rows[i]["volume-add"].ToString().Replace(",",".") +" ";
+                      ", '" + Funcoes.getDataSqlN(periodo) + "', @Item, "+ DsMetasAdd.Tables[0].Rows[i]["volume-add"].ToString().Replace(",",".") +" ";
+                dbAcess.addParam("@Item", Funcoes.getString(DsMetasAdd.Tables[0].Rows[i]["it-codigo"]));
                 dbAcess.execSql(Sql, Banco);
                 if (dbAcess.Erros.Count > 0) { Erros.Add("Integrar.Equalizador: " + dbAcess.Erros[0].ToString()); return false; }
             }
@@ -395,7 +400,7 @@ namespace FENBETO
 
         public bool Localizar(string Banco)
         {
-            DsMetaAdicional.Clear();
+            DsMetaAdicional = new DataSet();
             Erros.Clear();
 
             Sql = @"SELECT * FROM metas_metas_add  WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
@@ -412,7 +417,7 @@ namespace FENBETO
 
         public DataSet PesquisaMetasCanal(string it, DateTime data, int canal, int regiao, int area, int subCanal, int setor, string Banco)
         {
-            DsMetaAdicional.Clear();
+            DsMetaAdicional = new DataSet();
             Erros.Clear();
 
             if (it == "" || canal == 0) return null;
@@ -447,7 +452,7 @@ namespace FENBETO
 
         public DataSet PesquisaHistorico(DateTime per, string it, string canal, int regiao, int area, int subCanal, int setor, string Banco)
         {
-            DsMetaAdicional.Clear();
+            DsMetaAdicional = new DataSet();
             Erros.Clear();
 
             Sql = "SELECT * FROM metas_metas_add_hist " +
@@ -480,7 +485,7 @@ namespace FENBETO
                 Sql = @"SELECT Preco FROM metas_metas  WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                    @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodRegiao = " + Codigo(CodRegiao) + @"   AND CodCliente = 999999";
 
-                DsMetaAdicional.Clear();
+                DsMetaAdicional = new DataSet();
                 DsMetaAdicional = dbAcess.execSql(Sql, Banco);
                 if (dbAcess.Erros.Count > 0) { return -1; }
 
@@ -492,7 +497,7 @@ namespace FENBETO
                         Sql = @"UPDATE metas_metas SET Preco=" + DsMetaAdicional.Tables[0].Rows[i]["Preco"].ToString().Replace(",", ".") +
                               @" WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                               @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodRegiao = " + Codigo(CodRegiao) + @"   AND CodArea = " + Codigo(CodArea) + @"   AND CodSubCanal = " + Codigo(CodSubCanal) + @"   AND CodSetor = " + Codigo(CodSetor) + @"   AND CodCliente = 999999";
-                        DsMetaAdicional.Clear();
+                        DsMetaAdicional = new DataSet();
                         DsMetaAdicional = dbAcess.execSql(Sql, Banco);
                         if (dbAcess.Erros.Count > 0) { return -1; }
                         return Preco;
@@ -503,7 +508,7 @@ namespace FENBETO
                 Sql = @"SELECT Preco FROM metas_metas  WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                    @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodCliente = 999999";
 
-                DsMetaAdicional.Clear();
+                DsMetaAdicional = new DataSet();
                 DsMetaAdicional = dbAcess.execSql(Sql, Banco);
                 if (dbAcess.Erros.Count > 0) { return -1; }
 
@@ -515,7 +520,7 @@ namespace FENBETO
                         Sql = @"UPDATE metas_metas SET Preco=" + DsMetaAdicional.Tables[0].Rows[i]["Preco"].ToString().Replace(",", ".") +
                               @" WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                               @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodRegiao = " + Codigo(CodRegiao) + @"   AND CodArea = " + Codigo(CodArea) + @"   AND CodSubCanal = " + Codigo(CodSubCanal) + @"   AND CodSetor = " + Codigo(CodSetor) + @"   AND CodCliente = 999999";
-                        DsMetaAdicional.Clear();
+                        DsMetaAdicional = new DataSet();
                         DsMetaAdicional = dbAcess.execSql(Sql, Banco);
                         if (dbAcess.Erros.Count > 0) { return -1; }
                         return Preco;
@@ -532,7 +537,7 @@ namespace FENBETO
         public bool InsereHistoricoMeta(DateTime data, DateTime periodo, string item, string codCanal, string codRegiao, String codArea, String codSubCanal, String codSetor, decimal precoAtual)
         {
             Sql = @"INSERT INTO metas_metas_historico (DataAlteracao,Periodo,Item,CodCanal,CodRegiao,CodArea,CodSubCanal,CodSetor,PrecoAnterior,PrecoAtual,Usuario) VALUES ('" + Funcoes.getDataSql(data) + "', '" + Funcoes.getDataSql(periodo) + "', '" + Aspas(item) + "', " + Codigo(codCanal) + ", " + Codigo(codRegiao) + ", " + Codigo(codArea) + ", " + Codigo(codSubCanal) + ", " + Codigo(codSetor) + ",0," + precoAtual.ToString(CultureInfo.InvariantCulture) + ", 'sistema')";
-            DsMetaAdicional.Clear();
+            DsMetaAdicional = new DataSet();
             DsMetaAdicional = dbAcess.execSql(Sql, "sqlserver");
             if (dbAcess.Erros.Count > 0)
                 return false;

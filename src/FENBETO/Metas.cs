@@ -284,7 +284,7 @@ namespace FENBETO
 
         public bool Localizar(string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             this.Sql = "SELECT * FROM metas_metas "+
@@ -317,7 +317,7 @@ namespace FENBETO
         public DataSet ConsultarLocaisFilhos(DateTime per, int canal, int reg, 
             int area, int subcanal, int set, int cliente, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             if (canal == 0)
@@ -401,7 +401,7 @@ namespace FENBETO
         public DataSet ConsultarMetasFilhos(DateTime per, int canal, int reg,
             int area, int subcanal, int set, int cliente, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             if (canal == 0)
@@ -493,7 +493,7 @@ namespace FENBETO
 
         public DataSet ConsultarItensFilhos(DateTime per, int familia, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             this.Sql =
@@ -517,7 +517,7 @@ namespace FENBETO
         public DataSet ConsultarMeta(DateTime per, int canal, int reg,
             int area, int subcanal, int set, int cliente, string item, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
             item = this.TextoSql(item);
 
@@ -546,7 +546,7 @@ namespace FENBETO
 
         public DataSet ConsultarFamiliasPeriodo(DateTime per, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             this.Sql =
@@ -570,7 +570,7 @@ namespace FENBETO
 
         public DataSet ConsultarPrecoPeriodo(DateTime per, int canal, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             this.Sql =
@@ -591,7 +591,7 @@ namespace FENBETO
         public DataSet ConsultarPrecoPeriodo(DateTime per, int canal, int reg,
             int area, int subcanal, int setor, int cliente, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             if (canal == 0)
@@ -687,7 +687,7 @@ namespace FENBETO
 
         public DataSet ConsultarFamiliasDoComercialPeriodo(DateTime per, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             this.Sql =
@@ -727,6 +727,7 @@ namespace FENBETO
 
             if (this.dbAcess.Erros.Count > 0)
             {
+                this.Erros.Add("Metas.ConsultaSeHaPreco: " + this.dbAcess.Erros[0].ToString());
                 return false;
             }
 
@@ -744,7 +745,7 @@ namespace FENBETO
         public DataSet ConsultarEstatisticas(DateTime per, int canal, int reg,
             int area, int subcanal, int set, int cli, string item, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
             item = this.TextoSql(item);
 
@@ -980,7 +981,7 @@ namespace FENBETO
         public DataSet RelatorioMetasPorFamiliasFilhos(DateTime per, int canal, 
             int reg, int area, int subcanal, int set, int cliente, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             if (canal == 0)
@@ -1125,7 +1126,7 @@ namespace FENBETO
         public DataSet RelatorioMetasPorFamiliasFilhosNivelado(DateTime per, 
             int canal, int reg, int area, int subcanal, int set, int cliente, string Banco)
         {
-            this.DsMetas.Clear();
+            this.DsMetas = new DataSet();
             this.Erros.Clear();
 
             if (canal == 0)
@@ -1240,6 +1241,7 @@ namespace FENBETO
                 "    AND m.CodArea = " + area.ToString() +
                 "    AND m.CodSubCanal = " + subcanal.ToString() +
                 "    AND m.CodSetor = " + set.ToString() +
+                "    AND m.CodCliente <> 0" +
                 "    AND m.CodCanal not in (99,100,101)" +
                 "  GROUP BY m.CodCanal, m.CodRegiao, m.CodArea, m.CodSubCanal, m.CodSetor, m.CodCliente, f.fmCodCom "+
                 "  ORDER BY m.CodCanal, m.CodRegiao, m.CodArea, m.CodSubCanal, m.CodSetor, m.CodCliente, f.fmCodCom";

@@ -152,36 +152,37 @@ namespace FENBETO {
 		}
 
 		public DataSet Pesquisar( string Banco ) {
-			DsPeriodos.Clear();
+			// A DataSet of its own: DsPeriodos stays the row Localizar found, which Modificar checks.
+			DataSet ds = new DataSet();
 			Erros.Clear();
 			// ID is built as month/year without zero padding, so March 2024 shows as "3/2024".
 			// Rows come newest first.
 			Sql = "SELECT *, CONVERT(varchar, MONTH(Periodo)) + '/' + CONVERT(varchar, YEAR(Periodo)) as ID FROM metas_periodos order by periodo desc";
-			DsPeriodos = dbAcess.execSql( Sql, Banco );
+			ds = dbAcess.execSql( Sql, Banco );
 			if ( dbAcess.Erros.Count > 0 ) {
 				Erros.Add( "Periodos.Pesquisar: " + dbAcess.Erros[0].ToString() );
 				return null;
 			} else {
-				return DsPeriodos;
+				return ds;
 			}
 
 		}
 
 		public bool Efetivado( DateTime per, string Banco ) {
-			DsPeriodos.Clear();
+			DataSet ds = new DataSet();
 			Erros.Clear();
 			// A period counts as effective when Efetivo is anything other than 9999-12-31. That
 			// value therefore means "not yet effective" and must be stored for open periods.
 			Sql = "SELECT * FROM metas_periodos  WHERE Periodo='" + Funcoes.getDataSql( per ) + "'    AND Efetivo <> '9999-12-31' ";
-			DsPeriodos = dbAcess.execSql( Sql, Banco );
+			ds = dbAcess.execSql( Sql, Banco );
 			if ( dbAcess.Erros.Count > 0 ) {
 				Erros.Add( "Periodos.Efetivado: " + dbAcess.Erros[0].ToString() );
 				return false;
 			} else {
-				if ( DsPeriodos.Tables.Count == 0 ) {
+				if ( ds.Tables.Count == 0 ) {
 					return false;
 				} else {
-					if ( DsPeriodos.Tables[0].Rows.Count == 0 ) {
+					if ( ds.Tables[0].Rows.Count == 0 ) {
 						return false;
 					} else { 
 						return true;

@@ -236,9 +236,8 @@ namespace FENBETO
         /// </summary>
         public bool Localizar(string Banco)
         {
-            // Clear empties the old DataSet's rows, but that DataSet is then replaced by the query
-            // result.
-            DsRegioes.Clear();
+            // A new DataSet, so the one that Pesquisa handed to the caller keeps its rows.
+            DsRegioes = new DataSet();
             Erros.Clear();
 
             if (!CodigoValido(CodCanal) || !CodigoValido(CodRegiao))

@@ -287,7 +287,7 @@ namespace FENBETO {
 		}
 
 		public bool Localizar( string Banco ) {
-			DsSetores.Clear();
+			DsSetores = new DataSet();
 			Erros.Clear();
 			if ( !this.ValidarCodigos( "Setores.Localizar" ) ) {
 				return false;

@@ -231,7 +231,7 @@ namespace FENBETO
         /// </summary>
         public bool Localizar(string Banco)
         {
-            DsSubCanais.Clear();
+            DsSubCanais = new DataSet();
             Erros.Clear();
 
             if (!CodigoValido(CodSubCanal) || !CodigoValido(CodArea) || !CodigoValido(CodRegiao) || !CodigoValido(CodCanal))

@@ -167,7 +167,7 @@ namespace FENBETO
     /// </summary>
     public bool Localizar(string Banco)
     {
-      DsUsuarios.Clear();
+      DsUsuarios = new DataSet();
       Erros.Clear();
 
       Sql = "SELECT * FROM metas_usuarios "
@@ -189,7 +189,7 @@ namespace FENBETO
 
     public DataSet Pesquisar(string ativo, string Banco)
     {
-      DsUsuarios.Clear();
+      DsUsuarios = new DataSet();
       Erros.Clear();
       Sql = "SELECT * FROM metas_usuarios ";
 

@@ -65,6 +65,10 @@ namespace FENBETO.Tests
 				new Setores().Pesquisar(1, 2, 3, 4, "S", "S", B) };
 			Assert.Equal(new[] { "|CS", "|RS", "|AS", "|SCS", "|SES" },
 				resultados.Select(ds => string.Join("|", ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["Descricao"]))));
+			Canais canal = new Canais { CodCanal = "1" };
+			DataSet lista = canal.Pesquisa("S", "S", B);
+			Assert.True(canal.Localizar(B));
+			Assert.Equal(2, lista.Tables[0].Rows.Count);
 		}
 
 		[Fact]

@@ -104,6 +104,8 @@ namespace FENBETO.Tests
 			Assert.Equal(new[] { 172.5m, 387.5m }, new[] { r["volume"], r["faturamento"] }.Select(Convert.ToDecimal));
 			DataRow n = m.RelatorioMetasPorFamiliasFilhosNivelado(Mai, 0, 0, 0, 0, 0, 0, B).Tables[0].Rows.Cast<DataRow>().Single();
 			Assert.Equal(new[] { 100m, 200m }, new[] { n["volume"], n["faturamento"] }.Select(Convert.ToDecimal));
+			Meta("1,2,3,4,5,0", "IT1", 5, 3);
+			Assert.Equal(10, m.RelatorioMetasPorFamiliasFilhosNivelado(Mai, 1, 2, 3, 4, 5, 0, B).Tables[0].Rows.Cast<DataRow>().Single()["CodCliente"]);
 		}
 
 		[Fact]
@@ -168,6 +170,12 @@ namespace FENBETO.Tests
 			L("INSERT INTO metas_metas_add VALUES (9, 9, 9, 9, 9, '2024-05-01', 'VELHO', 1)");
 			Assert.True(a.EqualizaMetaAdicional(B, Mai));
 			Assert.Equal(new object[] { 1, 2, 3, 4, 5, Mai, "IT1", 7m }, Q("SELECT * FROM metas_metas_add").Rows.Cast<DataRow>().Single().ItemArray);
+
+			Meta("1,2,3,4,5,999999", "O'X", 0, 2);
+			Assert.True(a.AtualizaMetaAddCanal(Mai, "O'X", "1", "2", "3", "4", "5", 3, B));
+			Assert.True(a.ExportarMetas(Mai, B));
+			Assert.True(a.EqualizaMetaAdicional(B, Mai));
+			Assert.Equal(3m, Q1("SELECT VolumeADD FROM metas_metas_add WHERE Item = 'O''X'"));
 		}
 
 		[Fact]

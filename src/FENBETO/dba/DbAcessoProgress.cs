@@ -6,13 +6,14 @@ namespace dba
 {
 	/// <summary>
 	/// Acesso ao banco do ERP. The database argument ("ems2espe") names the connection string in
-	/// the caller's configuration; the SQL is sent as the callers write it (pub.[tabela]) and
-	/// takes no parameters.
+	/// the caller's configuration; the SQL is sent as the callers write it (pub.[tabela]), with
+	/// the parameters added by addParam bound by name as DbAcesso binds them.
 	/// </summary>
 	public class DbAcessoProgress
 	{
 		private ArrayList _Erro = new ArrayList();
 		private string Database = "";
+		private Hashtable Parametros = new Hashtable(StringComparer.OrdinalIgnoreCase);
 
 		/// <summary>
 		/// The callers always pass false, true for the two flags and nothing shows what they mean,
@@ -27,6 +28,14 @@ namespace dba
 		/// Errors of the last call only; each call starts a new list.
 		/// </summary>
 		public ArrayList Erro { get { return _Erro; } }
+
+		/// <summary>
+		/// Adds a named parameter (@Nome) for the next statement, which consumes it.
+		/// </summary>
+		public void addParam(string nome, object valor)
+		{
+			Parametros[nome] = valor;
+		}
 
 		public void Update(string sql, string database, string banco)
 		{
@@ -46,7 +55,9 @@ namespace dba
 		{
 			_Erro = new ArrayList();
 			string nome = String.IsNullOrEmpty(database) ? Database : database;
-			return Conexao.Executar(nome, sql, new Hashtable(), consulta, _Erro);
+			Hashtable parametros = Parametros;
+			Parametros = new Hashtable(StringComparer.OrdinalIgnoreCase);
+			return Conexao.Executar(nome, sql, parametros, consulta, _Erro);
 		}
 	}
 }
