@@ -54,8 +54,14 @@ namespace BRITEVEX
 
                OleDbDataAdapter da = new OleDbDataAdapter(sql, conn);
                DataTable dtbl = new DataTable();
-               da.Fill(dtbl);
-               conn.Close();
+               try
+               {
+                   da.Fill(dtbl);
+               }
+               finally
+               {
+                   conn.Close();
+               }
 
                return dtbl;
 
@@ -82,8 +88,14 @@ namespace BRITEVEX
            OleDbConnection conn = GetConn();
            conn.Open();
            OleDbCommand cmd = new OleDbCommand(sql, conn);
-           cmd.ExecuteNonQuery();
-           conn.Close();
+           try
+           {
+               cmd.ExecuteNonQuery();
+           }
+           finally
+           {
+               conn.Close();
+           }
            }
        
        }
@@ -359,6 +371,7 @@ namespace BRITEVEX
        }
                catch (Exception exp)
                {
+                   conn.Close();
                    MessageBox.Show(exp.Message);
                    MessageBox.Show("向数据库中的" + tableName + "表添加字段" + fieldName + "失败");
                }

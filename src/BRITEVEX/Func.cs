@@ -42,7 +42,7 @@ namespace BRITEVEX
                 fileName = filePath.Substring(filePath.LastIndexOf('\\') + 1);
 
 
-                FileStream fs = new FileStream(filePath, FileMode.Open);
+                FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 fileSize = fs.Length;
                 fs.Close();
             }
@@ -285,7 +285,7 @@ namespace BRITEVEX
 
             try
             {
-                webClient.DownloadFile(strUrlFilePath, strLocalDirPath); //直接将文件下载到指定路径,第二个参数是本地文件夹目录
+                webClient.DownloadFile(strUrlFilePath, strLocalFilePath); //下载到本地文件夹目录下的同名文件
                 return true;
             }
             catch (Exception ex)
@@ -304,7 +304,8 @@ namespace BRITEVEX
                 HttpWebRequest Myrq = (HttpWebRequest)HttpWebRequest.Create(URL);
                 HttpWebResponse myrp = (HttpWebResponse)Myrq.GetResponse();
                 long totalBytes = myrp.ContentLength;
-                if (prog != null)
+                // ContentLength is -1 when the response has no length (chunked); the bar is then left alone.
+                if (prog != null && totalBytes >= 0)
                 {
                     // Maximum is an int, and the bar is later set to the running byte total.
                     prog.Maximum = (int)totalBytes;
@@ -325,7 +326,7 @@ namespace BRITEVEX
                     // during the download.
                     System.Windows.Forms.Application.DoEvents();
                     so.Write(by, 0, osize);
-                    if (prog != null)
+                    if (prog != null && totalBytes >= 0)
                     {
                         prog.Value = (int)totalDownloadedByte;
                     }
@@ -387,16 +388,18 @@ namespace BRITEVEX
             {
                 // 压缩文件不能超过30M，否则会抛出异常！
                 bytesToSend = reader.ReadBytes((int)file.Length);
-                Stream ostream = client.OpenWrite(URL2, "PUT");
-                if (ostream.CanWrite)
+                using (Stream ostream = client.OpenWrite(URL2, "PUT"))
                 {
-                    ostream.Write(bytesToSend, 0, bytesToSend.Length);
+                    if (ostream.CanWrite)
+                    {
+                        ostream.Write(bytesToSend, 0, bytesToSend.Length);
+                    }
+                    else
+                    {
+                        MessageBox.Show("文件目前不可写！", "提示");
+                    }
+                    ostream.Close();
                 }
-                else
-                {
-                    MessageBox.Show("文件目前不可写！", "提示");
-                }
-                ostream.Close();
             }
             catch (Exception ex)
             {
@@ -423,10 +426,9 @@ namespace BRITEVEX
             byte[] bytesToSend;
 
             bytesToSend = reader.ReadBytes((int)file.Length);
+            file.Close();
             //UploadData 先关请求流再取响应；OpenWrite 的流在 Mono 下关闭时对文件路径等到超时
             client.UploadData(url, "PUT", bytesToSend);
-
-            file.Close();
         }
 
         //2014.3.11
@@ -443,20 +445,21 @@ namespace BRITEVEX
             byte[] bytesToSend;
 
             bytesToSend = reader.ReadBytes((int)file.Length);
+            file.Close();
             // Same single PUT of the whole file as UploadPhoto, to the address given by the
             // caller.
-            Stream ostream = client.OpenWrite(url, "PUT");
-            if (ostream.CanWrite)
+            using (Stream ostream = client.OpenWrite(url, "PUT"))
             {
-                ostream.Write(bytesToSend, 0, bytesToSend.Length);
+                if (ostream.CanWrite)
+                {
+                    ostream.Write(bytesToSend, 0, bytesToSend.Length);
+                }
+                else
+                {
+                    MessageBox.Show("文件目前不可写！", "提示");
+                }
+                ostream.Close();
             }
-            else
-            {
-                MessageBox.Show("文件目前不可写！", "提示");
-            }
-            ostream.Close();
-
-            file.Close();
         }
 
         /// <summary>
@@ -551,11 +554,11 @@ namespace BRITEVEX
                 {
                     if (dt.Rows[i][j2].GetType() == System.Type.GetType("System.DateTime") && dt.Rows[i][j2].ToString() != "")
                     {
-                        // Dates are written as yyyy-MM-dd. Other values get a leading space so
-                        // Excel keeps them as typed text.
+                        // Dates are written as yyyy-MM-dd. Strings get a leading apostrophe and
+                        // other values a leading space so Excel keeps them as typed text.
                         objData[i, j2] = Convert.ToDateTime(dt.Rows[i][j2].ToString()).ToString("yyyy-MM-dd");
                     }
-                    else if (dt.Rows[i][j2].GetType() == System.Type.GetType("System.string"))
+                    else if (dt.Rows[i][j2].GetType() == System.Type.GetType("System.String"))
                         objData[i, j2] = "'" + dt.Rows[i][j2].ToString();
                     else
                         objData[i, j2] = " " + dt.Rows[i][j2].ToString();

@@ -91,12 +91,12 @@ namespace BRITEVEX
                     this._toolBarItemList.Add(item);
                     this.flowLayoutPanel1.Controls.Add(item);
 
-                    //剩余宽度不足一个按钮宽度时停止
-                    if (this.flowLayoutPanel1.Width - this.flowLayoutPanel1.Controls.Count * (item.Width) < item.Width)
+                    //剩余宽度不足一个按钮宽度(连外边距)时停止
+                    if (this.flowLayoutPanel1.Width - this.flowLayoutPanel1.Controls.Count * (item.Width + item.Margin.Horizontal) < item.Width + item.Margin.Horizontal)
                     {
-                        // Example: panel width 500, button width 100. After four buttons,
-                        // 500-400=100 is not below 100, so a fifth is added. After it, 0 < 100
-                        // stops, and the remaining list items get no button.
+                        // Example: panel width 500, button width 100 with margins of 3 on each
+                        // side (106 in all). After four buttons, 500-424=76 is below 106, so
+                        // this stops, and the remaining list items get no button.
                         break;
                     }
                 }

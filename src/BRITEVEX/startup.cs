@@ -236,9 +236,9 @@ namespace BRITEVEX
 
 				if (DB.GetVIEW("v_salemain2") == false)
 				{
-					// A sale with an empty member counts as a walk-in sale; any other sale is a
-					// member sale.
-					sql = "SELECT s_salemain.recordid, s_salemain.saleno, iif(s_salemain.member='','散客消费','会员消费') AS saletype, s_salemain.saletime, s_salemain.member, MEMBER.MEMBER_NAME, s_salemain.operator, s_salemain.cardpay, s_salemain.cashpay, cardpay+cashpay AS pay, s_salemain.org, s_salemain.state ";
+					// A sale with an empty or null member counts as a walk-in sale; any other sale
+					// is a member sale.
+					sql = "SELECT s_salemain.recordid, s_salemain.saleno, iif(s_salemain.member='' or s_salemain.member is null,'散客消费','会员消费') AS saletype, s_salemain.saletime, s_salemain.member, MEMBER.MEMBER_NAME, s_salemain.operator, s_salemain.cardpay, s_salemain.cashpay, cardpay+cashpay AS pay, s_salemain.org, s_salemain.state ";
 					sql += " FROM s_salemain LEFT JOIN MEMBER ON s_salemain.member=MEMBER.MEMBER_NO;";
 					DB.ExecuteNonQuery("create  view v_salemain2  as " + sql);
 				}

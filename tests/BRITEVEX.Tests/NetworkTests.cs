@@ -134,6 +134,10 @@ namespace BRITEVEX.Tests
             //照片管理“打开”选好文件后的上传
             Func.UploadPhoto("M1.jpg", png);
             Assert.True(File.Exists(saved));
+            //下载到一个文件夹：文件以原名存进该文件夹
+            string got = Directory.CreateDirectory(Path.Combine(folder, "got")).FullName;
+            Assert.True(Func.DownLoadFile2(Global.ServerUrl + "Photo/M1.jpg", got));
+            Assert.Equal(File.ReadAllBytes(png), File.ReadAllBytes(Path.Combine(got, "M1.jpg")));
             bool shown = false, cleared = false;
             Ui.On<BRITEVEX.Member.Photo>(f =>
             {

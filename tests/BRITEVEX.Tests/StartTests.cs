@@ -82,6 +82,12 @@ namespace BRITEVEX.Tests
             Assert.IsType<Org>(main.Controls.Find("pnl_Main", false)[0].Controls[0]);
             menu.Cast<ToolStripItem>().Single(i => i.Text == "基础档案").PerformClick();
             Assert.Equal(new[] { "商品档案", "员工档案", "会员类型" }, buttons().Select(b => b.Caption));
+            //按钮连外边距放不下时不再添加，按钮都在一行上
+            ToolBar bar = new ToolBar { Width = 5 * new ToolBarItem().Width + 10, ToolsItems = new ToolBarProperty() };
+            for (int i = 0; i < 6; i++)
+                bar.ToolsItems.ToolBarItemList.Add(new ToolBarItemProperty { Caption = "B" + i });
+            bar.Generate();
+            Assert.Single(bar.Controls[0].Controls.Cast<Control>().Select(c => c.Top).Distinct());
 
             main.Close();
             Assert.Equal("退出", DB.GetSql("select logtype from sys_userlog where userno='admin'").Rows[0][0].ToString());

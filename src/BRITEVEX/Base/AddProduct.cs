@@ -122,7 +122,7 @@ namespace BRITEVEX.Base
                     sql += "ProductName='" + SqlText(txb_Name.Text.Trim()) + "',";
                     sql += "ClassNo='" + SqlText(Convert.ToString(cmb_Class.SelectedValue)) + "',";
                     sql += "code='" + SqlText(txb_code.Text.Trim()) + "',";
-                    sql += "Price=" + double.Parse(txb_Price.Text) + ",";
+                    sql += "Price=" + SqlNumber(txb_Price.Text) + ",";
                     if (txb_Score.Text.Trim() == "") sql += "Score=0,";
                     else sql += "Score=" + int.Parse(txb_Score.Text) + ",";
                     sql += "reward=" + SqlNumber(txb_reward.Text) + ",";
@@ -151,7 +151,7 @@ namespace BRITEVEX.Base
             if (cmb_Class.Text == "") return;
             // In edit mode, keeping the stored name must not flag the product as a duplicate of
             // itself.
-            if (txb_Name.Text.Trim() == PName) return;
+            if (txb_Name.Text.Trim() == PName) { label_alarm.Text = ""; return; }
             string sql = "select * from B_Product where ProductName='" + SqlText(txb_Name.Text.Trim()) + "' and ClassNo='" + SqlText(Convert.ToString(cmb_Class.SelectedValue)) + "'";
             DataTable dt = DB.GetSql(sql);
             if (dt.Rows.Count > 0)
@@ -272,6 +272,7 @@ namespace BRITEVEX.Base
             if (e.KeyChar > 0xFF00 && e.KeyChar < 0xFF5F)
             {
                 e.KeyChar = (char)(e.KeyChar - 65248);
+                e.Handled = !char.IsLetterOrDigit(e.KeyChar);
             }
         }
 

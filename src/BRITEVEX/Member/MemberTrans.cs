@@ -59,6 +59,7 @@ namespace BRITEVEX.Member
         {
             SelectMember selectForm = new SelectMember(txb_FromNo, "1");
             selectForm.ShowDialog();
+            selectForm.Dispose();
             txb_FromNo.Focus();
         }
 
@@ -66,6 +67,7 @@ namespace BRITEVEX.Member
         {
             SelectMember selectForm = new SelectMember(txb_ToNo,"1");
             selectForm.ShowDialog();
+            selectForm.Dispose();
             txb_ToNo.Focus();
         }
 

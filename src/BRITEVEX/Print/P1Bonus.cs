@@ -61,9 +61,9 @@ namespace BRITEVEX.Print
         public void print()
         {
             printd_pos.PrintController = new StandardPrintController();
-            // The constructor already attached this handler, so after this line each page event
-            // runs it twice, drawing every line twice onto the same spots; each further call to
-            // print adds another run.
+            // The constructor already attached this handler; it is taken off first, so each page
+            // event runs it once however often print is called.
+            this.printd_pos.PrintPage -= new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
             this.printd_pos.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
             var print = new System.Drawing.Printing.Margins(2, 2, 2, 2);
             printd_pos.DefaultPageSettings.Margins = print;

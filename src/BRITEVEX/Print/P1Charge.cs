@@ -54,6 +54,7 @@ namespace BRITEVEX.Print
         {
             // StandardPrintController prints without showing the page-progress dialog.
             printd_pos.PrintController = new StandardPrintController();
+            printd_pos.PrintPage -= new PrintPageEventHandler(printd_pos_PrintPage);
             printd_pos.PrintPage += new PrintPageEventHandler(printd_pos_PrintPage);
 
             Margins m = new Margins(2, 2, 2, 2);
@@ -78,6 +79,7 @@ namespace BRITEVEX.Print
         public void print_view(System.Windows.Forms.IWin32Window win)
         {
             printd_pos.PrintController = new StandardPrintController();
+            printd_pos.PrintPage -= new PrintPageEventHandler(printd_pos_PrintPage);
             printd_pos.PrintPage += new PrintPageEventHandler(printd_pos_PrintPage);
 
             Margins m = new Margins(2, 2, 2, 2);

@@ -58,6 +58,7 @@ namespace BRITEVEX.Print
         {
             // StandardPrintController prints without showing the progress dialog.
             this.printd_pos.PrintController = new StandardPrintController();
+            this.printd_pos.PrintPage -= new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
             this.printd_pos.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
 
             System.Drawing.Printing.Margins page_margin = new System.Drawing.Printing.Margins(2,2,2,2);

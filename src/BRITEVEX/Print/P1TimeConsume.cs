@@ -48,6 +48,7 @@ namespace BRITEVEX.Print
 		{
 			// StandardPrintController prints without showing the progress window.
 			this.printd_pos.PrintController = new System.Drawing.Printing.StandardPrintController();
+			this.printd_pos.PrintPage -= new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
 			this.printd_pos.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
 			System.Drawing.Printing.Margins margins_;
 			margins_ = new System.Drawing.Printing.Margins(2, 2, 2, 2);
@@ -73,6 +74,7 @@ namespace BRITEVEX.Print
 		public void print_view(System.Windows.Forms.IWin32Window win)
 		{
 			this.printd_pos.PrintController = new System.Drawing.Printing.StandardPrintController();
+			this.printd_pos.PrintPage -= new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
 			this.printd_pos.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
 			System.Drawing.Printing.Margins margins_;
 			margins_ = new System.Drawing.Printing.Margins(2, 2, 2, 2);

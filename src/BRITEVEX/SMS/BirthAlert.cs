@@ -257,7 +257,8 @@ namespace BRITEVEX.SMS
 
         private void BirthAlert_Load(object sender, EventArgs e)
         {
-            dtp_end.Value = DateTime.Now.AddDays(1);
+            //12月31日的明天已到下一年，查询不跨年，结束日期就留在当天
+            dtp_end.Value = DateTime.Now.AddDays(1).Year == DateTime.Now.Year ? DateTime.Now.AddDays(1) : DateTime.Now;
             LoadDgv();
         }
 
@@ -346,8 +347,8 @@ namespace BRITEVEX.SMS
                 }
 
             }
-            // Stays empty on the first provider's path, so its history rows store no content.
-            string content = "";
+            // The first provider's path sends the text as typed, which its history rows store.
+            string content = company == "sdk512688" ? txb_content.Text.Trim() : "";
             if (company == "sdk105")
             {
 

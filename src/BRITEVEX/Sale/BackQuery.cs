@@ -78,6 +78,7 @@ namespace BRITEVEX.Sale
                 string code = dgv.SelectedRows[0].Cells["backno"].Value.ToString();
                 BackDetail bd = new BackDetail(code);
                 bd.ShowDialog();
+                bd.Dispose();
             }
         }
 

@@ -39,6 +39,7 @@ namespace BRITEVEX.Sys
         {
             OrgAdd df = new OrgAdd(this);
             df.ShowDialog();
+            df.Dispose();
         }
 
         private void btn_mod_Click(object sender, EventArgs e)
@@ -52,6 +53,7 @@ namespace BRITEVEX.Sys
             string orgid = dgv.SelectedRows[0].Cells["orgid"].Value.ToString();
             OrgAdd df = new OrgAdd(this,orgid);
             df.ShowDialog();
+            df.Dispose();
         }
 
         protected override void Dispose(bool disposing)

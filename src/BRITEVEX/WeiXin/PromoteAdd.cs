@@ -51,7 +51,7 @@ namespace BRITEVEX.WeiXin
                 txb_Name.Focus();
                 return;
             }
-            string sql = "select promotename from wx_promote where promotename='" + txb_Name.Text.Trim().Replace("'", "''") + "'";
+            string sql = "select promotename from wx_promote where promotename='" + txb_Name.Text.Trim().Replace("'", "''") + "'" + (promoteid == "" ? "" : " and recordid<>" + promoteid);
             DataTable dt = DB.GetSql(sql);
             if (dt.Rows.Count > 0)
             {
