@@ -14,11 +14,10 @@ namespace BRITEVEX
 {
    internal class DB
     {
-       public static string GetURl()
+       public static string GetUrl()
        {
            BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
-           string path = WS.Url.Substring(0, WS.Url.LastIndexOf("/") + 1);
-           return path;
+           return WS.Url.Substring(0, WS.Url.LastIndexOf("/") + 1);
        }
        public static void DelFile(string filename) {
            BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
@@ -33,8 +32,7 @@ namespace BRITEVEX
        public static OleDbConnection GetConn()
        {
            string conn = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Application.StartupPath + "\\FENBETO.dat;Persist Security Info=False;Jet OLEDB:Database Password=YOUR_DB_PASSWORD";
-           OleDbConnection con = new OleDbConnection(conn);
-           return con;
+           return new OleDbConnection(conn);
        }
 
        public static DataTable GetSql(string sql)
@@ -106,8 +104,7 @@ namespace BRITEVEX
 
            if (Global.flag == "网络版")
            {
-               string[] b1 = new string[a1.Count];
-               b1 = (string[])a1.ToArray(System.Type.GetType("System.String"));
+               string[] b1 = (string[])a1.ToArray(typeof(string));
                BRITEVEX.SMWS.SMWS WS = new BRITEVEX.SMWS.SMWS();
                WS.ExecuteNonQueryList(b1);
            }
@@ -238,13 +235,13 @@ namespace BRITEVEX
            }
        }
 
-       public static bool GetVIEW(string p1)
+       public static bool GetVIEW(string viewName)
        {
            if (Global.flag == "网络版")
            {
                try
                {
-                   GetSql("select top 1 * from " + p1);
+                   GetSql("select top 1 * from " + viewName);
                    return true;
                }
                catch
@@ -255,10 +252,10 @@ namespace BRITEVEX
            }
            else if (Global.flag == "单机版")
            {
-               OleDbConnection E = GetConn();
-               E.Open();
-               DataTable dt = E.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new Object[] { null, null, p1, "VIEW" });
-               E.Close();
+               OleDbConnection conn = GetConn();
+               conn.Open();
+               DataTable dt = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new Object[] { null, null, viewName, "VIEW" });
+               conn.Close();
                if (dt.Rows.Count == 0)
                    return false;
                else
@@ -267,13 +264,13 @@ namespace BRITEVEX
            return false;
        }
 
-       public static bool GetTables(string p1)
+       public static bool GetTables(string tableName)
        {
            if (Global.flag == "网络版")
            {
                try
                {
-                   GetSql("select * from " + p1);
+                   GetSql("select * from " + tableName);
                    return true;
                }
                catch
@@ -284,10 +281,10 @@ namespace BRITEVEX
            }
            else if (Global.flag == "单机版")
            {
-               OleDbConnection E = GetConn();
-               E.Open();
-               DataTable dt = E.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new Object[] { null, null, p1, "TABLE" });
-               E.Close();
+               OleDbConnection conn = GetConn();
+               conn.Open();
+               DataTable dt = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new Object[] { null, null, tableName, "TABLE" });
+               conn.Close();
                if (dt.Rows.Count == 0)
                    return false;
                else
@@ -389,18 +386,15 @@ namespace BRITEVEX
        public static DataTable GetWXdt(string url, string sql)
        {
 
-           object[] i1 = new object[1];
-           i1[0] = sql;
+           object[] args = new object[1];
+           args[0] = sql;
 
-           object cssrt = WebServiceHelper.InvokeWebService(url, "GetDS", i1);
+           object result = WebServiceHelper.InvokeWebService(url, "GetDS", args);
 
 
-           if (cssrt == null)
+           if (result == null)
                return null;
-           DataSet temp1 = (DataSet)cssrt;
-           DataTable temp = temp1.Tables[0];
-
-           return temp;
+           return ((DataSet)result).Tables[0];
        }
 
        /// <summary>
@@ -410,11 +404,11 @@ namespace BRITEVEX
        public static void ExeWXsql(string url, string sql)
        {
 
-           object[] i1 = new object[1];
-           i1[0] = sql;
+           object[] args = new object[1];
+           args[0] = sql;
            try
            {
-               Object cssrt = WebServiceHelper.InvokeWebService(url, "ExecuteNonQuery", i1);
+               WebServiceHelper.InvokeWebService(url, "ExecuteNonQuery", args);
 
            }
            catch
@@ -428,12 +422,12 @@ namespace BRITEVEX
        public static void Del2WX(string url, string filename)
        {
 
-           object[] i1 = new object[1];
-           i1[0] = "twimg/" + filename;
+           object[] args = new object[1];
+           args[0] = "twimg/" + filename;
 
            try
            {
-               Object cssrt = WebServiceHelper.InvokeWebService(url, "DelFile2", i1);
+               WebServiceHelper.InvokeWebService(url, "DelFile2", args);
            }
            catch
            {

@@ -36,12 +36,8 @@ namespace BRITEVEX
         public static string GetLocalFileLength(string filePath)
         {
             long fileSize = 0;
-            string fileName = "";
             try
             {
-                fileName = filePath.Substring(filePath.LastIndexOf('\\') + 1);
-
-
                 FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 fileSize = fs.Length;
                 fs.Close();
@@ -52,11 +48,9 @@ namespace BRITEVEX
             }
             // Size in KB with two decimals. Example: 1536 bytes gives "1.50". If the file can't be
             // opened, a message is shown and fileSize stays 0, so "0.00" is returned.
-            float fileLength = float.Parse(fileSize.ToString()) / 1024;
-            string strNum = "";
-            strNum = fileLength.ToString("f2");
-            return strNum;
-            
+            float fileLength = (float)fileSize / 1024;
+            return fileLength.ToString("f2");
+
         }
 
         /// <summary>
@@ -111,7 +105,7 @@ namespace BRITEVEX
             string sql = "select * from member";
             DataTable dt = DB.GetSql(sql);
             ArrayList list = new ArrayList();
-            string urlwx = "http://wx.example/wx2/Service";
+            string urlwx;
             // The service address comes from the first s_oem row. With no row or a blank url, the
             // sync does nothing.
             DataTable dtoem = DB.GetSql("select * from s_oem");
@@ -130,8 +124,7 @@ namespace BRITEVEX
             object reobj = WebServiceHelper.InvokeWebService(urlwx, "GetDS", new string[] { parastr });
             if (reobj == null)
                 return;
-            DataSet ds = (DataSet)reobj;
-            DataTable dt2 = ds.Tables[0];
+            DataTable dt2 = ((DataSet)reobj).Tables[0];
             string strold = "";
             for (int i = 0; i < dt2.Rows.Count; i++)
             {
@@ -190,39 +183,36 @@ namespace BRITEVEX
         }
 
         //小票头部居中
-        public static string PrintCenter(string p1)
+        public static string PrintCenter(string title)
         {
             // Short titles (under 8 chars) are centred in a width of 18, others in 16. Example:
             // "ABC" gives 18-3=15, 15/2=7 leading spaces. A title of 16 chars or more gets no
             // padding. Length counts chars, not printed width.
-            int kk = 16;
-            if (p1.Length < 8)
-                kk = 18;
-            int len2 = kk - p1.Length;
+            int width = 16;
+            if (title.Length < 8)
+                width = 18;
+            int len2 = width - title.Length;
             string space = "";
-            string tmp = "";
             if (len2 > 0)
             {
                 int i = len2 / 2;
                 for (int j = 1; j <= i; j++)
                     space += " ";
             }
-            tmp = space + "" + p1;
-            return tmp;
+            return space + title;
         }
 
         //检查是否开启自动打印功能
-        public static DataTable CheckPrint(string p1)
+        public static DataTable CheckPrint(string menuName)
         {
-            DataTable dt = DB.GetSql("select * from s_print where menuname='" + SqlEscape(p1) + "'");                
-            return dt;            
+            return DB.GetSql("select * from s_print where menuname='" + SqlEscape(menuName) + "'");
         }
 
 
         //检查菜单节点是否存在
-        public static bool CheckMenu(string p1)
+        public static bool CheckMenu(string menuName)
         {
-            DataTable dt = DB.GetSql("select * from b_menu where menuname='" + SqlEscape(p1) + "'");
+            DataTable dt = DB.GetSql("select * from b_menu where menuname='" + SqlEscape(menuName) + "'");
             if (dt.Rows.Count == 0)
                 return false;
             else
@@ -275,7 +265,7 @@ namespace BRITEVEX
             string strLocalFilePath = strLocalDirPath + strFileName;
             try
             {
-                WebRequest request = WebRequest.Create(strUrlFilePath);
+                WebRequest.Create(strUrlFilePath);
             }
             catch (Exception ex)
             {
@@ -316,7 +306,7 @@ namespace BRITEVEX
                 long totalDownloadedByte = 0;
                 byte[] by = new byte[1024];
 
-                int osize = st.Read(by, 0, (int)by.Length);
+                int osize = st.Read(by, 0, by.Length);
 
 
                 while (osize > 0)
@@ -330,19 +320,18 @@ namespace BRITEVEX
                     {
                         prog.Value = (int)totalDownloadedByte;
                     }
-                    osize = st.Read(by, 0, (int)by.Length);
+                    osize = st.Read(by, 0, by.Length);
 
                     // Percent is taken against the Content-Length reported by the response.
-                    percent = (float)totalDownloadedByte / (float)totalBytes * 100;
+                    percent = (float)totalDownloadedByte / totalBytes * 100;
                     label1.Text = "当前下载进度" + percent.ToString() + "%";
                     System.Windows.Forms.Application.DoEvents();
                 }
                 so.Close();
                 st.Close();
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                string di=ex.ToString();
                 // A bare throw rethrows with the original stack trace.
                 throw;
             }
@@ -618,14 +607,14 @@ namespace BRITEVEX
             int Excel_Col = 1;
             for (int Col = 0; Col < count; Col++)
             {
-                string[] TS = new string[2];
+                string[] TS;
                 string HC;
                 try
                 {
                     // A null slot (hidden column) throws here and is skipped by the catch, so
                     // Excel_Col only advances for exported columns.
                     TS = S.GetValue(Col).ToString().Split('|');
-                    HC = (string)(TS[0]);
+                    HC = TS[0];
                 }
                 catch
                 {

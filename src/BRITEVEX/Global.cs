@@ -16,7 +16,7 @@ namespace BRITEVEX
         public static string orgid = "0";
         public static string orgname = "";
         //网络版的服务器地址，照片等文件放在其下
-        public static string ServerUrl = flag == "网络版" ? DB.GetURl() : "";
-        public static MainForm mainform4;
+        public static string ServerUrl = flag == "网络版" ? DB.GetUrl() : "";
+        public static MainForm mainform;
     }
 }

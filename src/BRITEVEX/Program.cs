@@ -24,8 +24,8 @@ namespace BRITEVEX
             if (frmLogin.ShowDialog() != DialogResult.OK)
                 return;
 
-            Global.mainform4 = new MainForm();
-            Application.Run(Global.mainform4);
+            Global.mainform = new MainForm();
+            Application.Run(Global.mainform);
         }
 
         //在线程池中执行启动画面的初始化，完成后回到界面线程关闭画面

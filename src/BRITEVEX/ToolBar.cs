@@ -151,7 +151,7 @@ namespace BRITEVEX
         void item_CustomerClick(object sender, EventArgs e)
         {
             // The caption selects the screen; MethodName is not used here.
-            Global.mainform4.ShowForm(((ToolBarItem)sender).Caption);
+            Global.mainform.ShowForm(((ToolBarItem)sender).Caption);
         }
 
         protected override void Dispose(bool disposing)

@@ -25,7 +25,7 @@ namespace BRITEVEX.Tests
         public NetworkTests()
         {
             TestDb.Upgraded();
-            Global.ServerUrl = DB.GetURl();
+            Global.ServerUrl = DB.GetUrl();
             Directory.CreateDirectory(folder);
             string exe = Path.GetFullPath(Path.Combine(Application.StartupPath, "../../../../../stubs/SMWS/bin/Debug/net48/SMWS.exe"));
             server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" 18081 \"" + folder + "\"") { UseShellExecute = false, RedirectStandardOutput = true });

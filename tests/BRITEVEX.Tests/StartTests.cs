@@ -70,7 +70,7 @@ namespace BRITEVEX.Tests
         {
             TestDb.Upgraded();
             MainForm main = new MainForm();
-            Global.mainform4 = main;
+            Global.mainform = main;
             main.Show();
             ToolStripItemCollection menu = main.MainMenuStrip.Items;
             menu.Cast<ToolStripItem>().Single(i => i.Text == "系统管理").PerformClick();
