@@ -348,7 +348,7 @@ namespace BRITEVEX
 				sql = "CREATE TABLE m_trans(recordid counter,memberfrom varchar(200),memberto varchar(200), transtype varchar(100),transnum double,des text,addtime datetime,addperson varchar(100))";
 				DB.ExecuteNonQuery(sql);
 			}
-			// Messaging settings are loaded only in the standalone edition.
+			// WeChat members are synced only in the standalone edition.
 			if (Global.flag == "单机版")
 				Func.GetWeiXin();
 		}
