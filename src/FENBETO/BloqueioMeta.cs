@@ -155,7 +155,7 @@ namespace FENBETO
                 // Values are embedded as literals with single quotes doubled by Aspas, so a code
                 // like O'X becomes 'O''X'.
                 Sql = "SELECT itCodFam FROM fenbeto_bloq_meta_itemfam " +
-                      " WHERE itCodFam = '" + Aspas(Funcoes.getString(this.ItCodFam)) + "' " +
+                      " WHERE itCodFam = '" + Aspas(this.ItCodFam) + "' " +
                       "   AND tpItem = '" + Aspas(this.TpItem) + "' ";
 
                 DsBuscaCod = dbAcess.execSql(Sql, Banco);
@@ -188,7 +188,7 @@ namespace FENBETO
             Erros.Clear();
 
             Sql = "SELECT * FROM fenbeto_bloq_meta_itemfam " +
-                  " WHERE itCodFam = '" + Aspas(Funcoes.getString(this.ItCodFam)) + "' " +
+                  " WHERE itCodFam = '" + Aspas(this.ItCodFam) + "' " +
                   "   AND tpItem = '" + Aspas(this.TpItem) + "' ";
 
             DsBloqMeta = dbAcess.execSql(Sql, Banco);
@@ -212,7 +212,7 @@ namespace FENBETO
             DsBloqMeta = new DataSet();
             Erros.Clear();
 
-            Sql = "SELECT * FROM fenbeto_bloq_meta_itemfam_hist WHERE itCodFam = '" + Aspas(Funcoes.getString(this.ItCodFam)) + "' " +
+            Sql = "SELECT * FROM fenbeto_bloq_meta_itemfam_hist WHERE itCodFam = '" + Aspas(this.ItCodFam) + "' " +
                   " AND tpItem = '" + Aspas(this.TpItem) + "'" +
                   "ORDER BY dtAcao DESC ";
 

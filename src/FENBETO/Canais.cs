@@ -191,7 +191,7 @@ namespace FENBETO
       {
         dsLocal = new DataSet();
         Sql = "SELECT CodCanal FROM metas_canais "
-              + " WHERE CodCanal=" + CodCanal.ToString() + " ";
+              + " WHERE CodCanal=" + CodCanal + " ";
         dsLocal = dbAcess.execSql(Sql, Banco);
 
         if (dbAcess.Erros.Count > 0)
@@ -222,7 +222,7 @@ namespace FENBETO
         return false;
 
       Sql = "SELECT * FROM metas_canais "
-            + " WHERE CodCanal=" + CodCanal.ToString() + " ";
+            + " WHERE CodCanal=" + CodCanal + " ";
       DsCanais = dbAcess.execSql(Sql, Banco);
 
       if (dbAcess.Erros.Count > 0)

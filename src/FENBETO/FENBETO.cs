@@ -169,9 +169,9 @@ namespace FENBETO
 			if (Status == "add") {
 				DataSet tbAreas = new DataSet();
 				Sql = "SELECT CodArea FROM metas_areas " +
-					" WHERE CodArea=" + CodArea.ToString() +
-					"   AND CodRegiao=" + CodRegiao.ToString() +
-					"    AND CodCanal=" + CodCanal.ToString() +
+					" WHERE CodArea=" + CodArea +
+					"   AND CodRegiao=" + CodRegiao +
+					"    AND CodCanal=" + CodCanal +
 					" "; 
 				tbAreas = dbAcess.execSql(Sql, Banco);
 
@@ -198,9 +198,9 @@ namespace FENBETO
 			if (!CodigosNumericos("Areas.Localizar")) return false;
 
 			Sql = "SELECT * FROM metas_areas " +
-				" WHERE CodArea=" + CodArea.ToString() +
-				"   AND CodRegiao=" + CodRegiao.ToString() +
-				"    AND CodCanal=" + CodCanal.ToString() +
+				" WHERE CodArea=" + CodArea +
+				"   AND CodRegiao=" + CodRegiao +
+				"    AND CodCanal=" + CodCanal +
 				" "; 
 			// DsAreas is kept for Validar("mod"), so this call is what later allows Modificar.
 			DsAreas = dbAcess.execSql(Sql, Banco);

@@ -120,7 +120,7 @@ namespace FENBETO
             
                 //Salvando no ADM
                 Sql = "INSERT INTO pub.[ld-item-nao-trava-meta] ([it-codigo],[dt-validade]) " +
-                        " VALUES ('" + Aspas(ds.Tables[0].Rows[i]["itCodigo"].ToString()) + "','" + Funcoes.getDataSql(Funcoes.convData(dt2)) + "')";
+                        " VALUES ('" + Aspas(ds.Tables[0].Rows[i]["itCodigo"].ToString()) + "','" + Funcoes.getDataSql(dt2) + "')";
 
                  db.Update(Sql, "ems2espe", Banco);
 
@@ -155,7 +155,7 @@ namespace FENBETO
             }
 
             //limpando ADM
-            Sql = "DELETE FROM pub.[ld-item-nao-trava-meta] WHERE [dt-validade]='"+Funcoes.getDataSql(Funcoes.convData(dt))+"'";
+            Sql = "DELETE FROM pub.[ld-item-nao-trava-meta] WHERE [dt-validade]='"+Funcoes.getDataSql(dt)+"'";
 
             db.Update(Sql, "ems2espe", Banco);
 

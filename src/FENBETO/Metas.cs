@@ -260,7 +260,7 @@ namespace FENBETO
                 "    AND CodSubCanal='"+this.TextoSql(this.CodSubCanal)+"'" +
                 "    AND CodSetor='"+this.TextoSql(this.CodSetor)+"'" +
                 "    AND CodCliente='"+this.TextoSql(this.CodCliente)+"'" +
-                "    AND Periodo='"+this.Funcoes.getDataSql(this.Periodo).ToString() + "'" +
+                "    AND Periodo='"+this.Funcoes.getDataSql(this.Periodo) + "'" +
                 "    AND Item='"+this.TextoSql(this.Item)+"' ";
 
                 DsAux = this.dbAcess.execSql(this.Sql, Banco);
@@ -294,7 +294,7 @@ namespace FENBETO
             "    AND CodSubCanal='"+this.TextoSql(this.CodSubCanal)+"'" +
             "    AND CodSetor='"+this.TextoSql(this.CodSetor)+"'" +
             "    AND CodCliente='"+this.TextoSql(this.CodCliente)+"'" +
-            "    AND Periodo='"+this.Funcoes.getDataSql(this.Periodo).ToString() + "'" +
+            "    AND Periodo='"+this.Funcoes.getDataSql(this.Periodo) + "'" +
             "    AND Item='"+this.TextoSql(this.Item)+"' ";
 
             this.DsMetas = this.dbAcess.execSql(this.Sql, Banco);

@@ -239,7 +239,7 @@ namespace FENBETO {
 				this.Fim = Funcoes.convData( DsPeriodos.Tables[0].Rows[0]["Fim"] );
 				this.Efetivo = Funcoes.convData( DsPeriodos.Tables[0].Rows[0]["Efetivo"] );
 			} catch ( Exception Erro ) {
-				Erros.Add( "Periodos.CarregaAtributos: " + Erro.Message.ToString() );
+				Erros.Add( "Periodos.CarregaAtributos: " + Erro.Message );
 				return false;
 			}
 

@@ -209,8 +209,8 @@ namespace FENBETO
                 // The duplicate check reads only the local table. A key that exists only in the
                 // ERP table is not caught here.
                 Sql = "SELECT CodRegiao FROM metas_regioes" +
-                    " WHERE CodRegiao=" + CodRegiao.ToString() +
-                    "    AND CodCanal=" + CodCanal.ToString() +
+                    " WHERE CodRegiao=" + CodRegiao +
+                    "    AND CodCanal=" + CodCanal +
                     " ";
                 dsResult = dbAcess.execSql(Sql, Banco);
 
@@ -247,8 +247,8 @@ namespace FENBETO
             }
 
             Sql = "SELECT * FROM metas_regioes" +
-                " WHERE CodRegiao=" + CodRegiao.ToString() +
-                "    AND CodCanal=" + CodCanal.ToString() +
+                " WHERE CodRegiao=" + CodRegiao +
+                "    AND CodCanal=" + CodCanal +
                 " ";
             DsRegioes = dbAcess.execSql(Sql, Banco);
 

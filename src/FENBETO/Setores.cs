@@ -271,7 +271,7 @@ namespace FENBETO {
 
 			if ( Status == "add" ) {
 				DataSet ds = new DataSet();
-				Sql = "SELECT CodSetor FROM metas_setores  WHERE CodSetor=" + this.CodSetor.ToString() + "    AND CodSubCanal=" + CodSubCanal.ToString() + "    AND CodArea=" + CodArea.ToString() + "    AND CodRegiao=" + CodRegiao.ToString() + "    AND CodCanal=" + CodCanal.ToString() + " ";
+				Sql = "SELECT CodSetor FROM metas_setores  WHERE CodSetor=" + this.CodSetor + "    AND CodSubCanal=" + CodSubCanal + "    AND CodArea=" + CodArea + "    AND CodRegiao=" + CodRegiao + "    AND CodCanal=" + CodCanal + " ";
 				ds = dbAcess.execSql( Sql, Banco );
 				if ( dbAcess.Erros.Count > 0 ) {
 					Erros = dbAcess.Erros;
@@ -292,7 +292,7 @@ namespace FENBETO {
 			if ( !this.ValidarCodigos( "Setores.Localizar" ) ) {
 				return false;
 			}
-			Sql = "SELECT * FROM metas_setores  WHERE CodSetor=" + CodSetor.ToString() + "    AND CodSubCanal=" + CodSubCanal.ToString() + "    AND CodArea=" + CodArea.ToString() + "    AND CodRegiao=" + CodRegiao.ToString() + "    AND CodCanal=" + CodCanal.ToString() + " ";
+			Sql = "SELECT * FROM metas_setores  WHERE CodSetor=" + CodSetor + "    AND CodSubCanal=" + CodSubCanal + "    AND CodArea=" + CodArea + "    AND CodRegiao=" + CodRegiao + "    AND CodCanal=" + CodCanal + " ";
 			DsSetores = dbAcess.execSql( Sql, Banco );
 			if ( dbAcess.Erros.Count > 0 ) {
 				Erros.Add( "Setores.Localizar: " + dbAcess.Erros[0].ToString() );
@@ -468,7 +468,7 @@ namespace FENBETO {
 				this.Responsavel = Funcoes.getString( DsSetores.Tables[0].Rows[0]["Responsavel"] );
 				this.Situacao = Funcoes.getString( DsSetores.Tables[0].Rows[0]["Situacao"] );
 			} catch ( Exception Erro ) {
-				Erros.Add( "Setores.CarregaAtributos: " + Erro.Message.ToString() );
+				Erros.Add( "Setores.CarregaAtributos: " + Erro.Message );
 				return false;
 			}
 

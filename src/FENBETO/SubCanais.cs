@@ -201,10 +201,10 @@ namespace FENBETO
                 // The duplicate check reads only the local table, and only for the exact four-part
                 // key.
                 Sql = "SELECT CodSubCanal FROM metas_sub_canais" +
-                    " WHERE CodSubCanal=" + CodSubCanal.ToString() +
-                    "    AND CodArea=" + CodArea.ToString() +
-                    "    AND CodRegiao=" + CodRegiao.ToString() +
-                    "    AND CodCanal=" + CodCanal.ToString() +
+                    " WHERE CodSubCanal=" + CodSubCanal +
+                    "    AND CodArea=" + CodArea +
+                    "    AND CodRegiao=" + CodRegiao +
+                    "    AND CodCanal=" + CodCanal +
                     " ";
                 dsResult = dbAcess.execSql(Sql, Banco);
 
@@ -241,10 +241,10 @@ namespace FENBETO
             }
 
             Sql = "SELECT * FROM metas_sub_canais" +
-                " WHERE CodSubCanal=" + CodSubCanal.ToString() +
-                "    AND CodArea=" + CodArea.ToString() +
-                "    AND CodRegiao=" + CodRegiao.ToString() +
-                "    AND CodCanal=" + CodCanal.ToString() +
+                " WHERE CodSubCanal=" + CodSubCanal +
+                "    AND CodArea=" + CodArea +
+                "    AND CodRegiao=" + CodRegiao +
+                "    AND CodCanal=" + CodCanal +
                 " ";
             DsSubCanais = dbAcess.execSql(Sql, Banco);
 
