@@ -42,7 +42,7 @@ namespace FENBETO {
 			dbAcess.execQueryUpdate( Sql, Banco );
 			// Success is judged only by the access layer's error list being empty. Only its first
 			// message is copied into Erros.
-			Ret = dbAcess.Erros.Count <= 0 ? true : false;
+			Ret = dbAcess.Erros.Count <= 0;
 			if ( !Ret ) {
 				Erros.Add( "Periodos.Incluir: " + dbAcess.Erros[0].ToString() );
 				return false;
@@ -67,7 +67,7 @@ namespace FENBETO {
 			dbAcess.addParam( "@Fim", this.Fim );
 			dbAcess.addParam( "@Efetivo", this.Efetivo );
 			dbAcess.execQueryUpdate( Sql, Banco );
-			Ret = dbAcess.Erros.Count <= 0 ? true : false;
+			Ret = dbAcess.Erros.Count <= 0;
 			if ( !Ret ) {
 				Erros.Add( "Periodos.Modificar: " + dbAcess.Erros[0].ToString() );
 				return false;
@@ -86,7 +86,7 @@ namespace FENBETO {
 			Sql = " DELETE FROM metas_periodos  WHERE Periodo=@Periodo ";
 			dbAcess.addParam( "@Periodo", this.Periodo );
 			dbAcess.execQueryUpdate( Sql, Banco );
-			Ret = dbAcess.Erros.Count <= 0 ? true : false;
+			Ret = dbAcess.Erros.Count <= 0;
 			if ( !Ret ) {
 				Erros.Add( "Periodos.Excluir: " + dbAcess.Erros[0].ToString() );
 				return false;

@@ -49,7 +49,7 @@ namespace FENBETO {
 								TextoSql( this.Responsavel ) + "','" +
 								TextoSql( this.Situacao ) + "' )";
 			dbAcPro.Update( Sql, "ems2espe", Banco );
-			Ret = dbAcPro.Erro.Count <= 0 ? true : false;
+			Ret = dbAcPro.Erro.Count <= 0;
 			if ( !Ret ) {
 				Erros = dbAcPro.Erro;
 				return false;
@@ -65,7 +65,7 @@ namespace FENBETO {
 			dbAcess.addParam( "@Situacao", this.Situacao );
 			dbAcess.addParam( "@Responsavel", this.Responsavel );
 			dbAcess.execQueryUpdate( Sql, Banco );
-			Ret = dbAcess.Erros.Count <= 0 ? true : false;
+			Ret = dbAcess.Erros.Count <= 0;
 			if ( !Ret ) {
 				Erros.Add( "Setores.Incluir: " + dbAcess.Erros[0].ToString() );
 				return false;
@@ -92,7 +92,7 @@ namespace FENBETO {
 							"[situacao]='" + TextoSql( this.Situacao ) + "'  " +
 							"WHERE [cod-setor]=" + this.CodSetor + "    AND [cod-sub-canal]=" + this.CodSubCanal + "    AND [cod-area]=" + this.CodArea + "    AND [cod-regiao]=" + this.CodRegiao + "    AND [cod-canal]=" + this.CodCanal + " ";
 			dbAcPro.Update( Sql, "ems2espe", Banco );
-			Ret = dbAcPro.Erro.Count <= 0 ? true : false;
+			Ret = dbAcPro.Erro.Count <= 0;
 			if ( !Ret ) {
 				Erros = dbAcPro.Erro;
 				return false;
@@ -110,7 +110,7 @@ namespace FENBETO {
 			dbAcess.addParam( "@Situacao", this.Situacao );
 			dbAcess.addParam( "@Responsavel", this.Responsavel );
 			dbAcess.execQueryUpdate( Sql, Banco );
-			Ret = dbAcess.Erros.Count <= 0 ? true : false;
+			Ret = dbAcess.Erros.Count <= 0;
 			if ( !Ret ) {
 				Erros.Add( "Setores.Modificar: " + dbAcess.Erros[0].ToString() );
 				return false;
@@ -134,7 +134,7 @@ namespace FENBETO {
 			Sql =   "DELETE pub.[ld-metas-setores]  " +
 							"WHERE [cod-setor]=" + this.CodSetor + "    AND [cod-sub-canal]=" + this.CodSubCanal + "    AND [cod-area]=" + this.CodArea + "    AND [cod-regiao]=" + this.CodRegiao + "    AND [cod-canal]=" + this.CodCanal + " ";
 			dbAcPro.Update( Sql, "ems2espe", Banco );
-			Ret = dbAcPro.Erro.Count <= 0 ? true : false;
+			Ret = dbAcPro.Erro.Count <= 0;
 			if ( !Ret ) {
 				Erros = dbAcPro.Erro;
 				return false;
@@ -154,7 +154,7 @@ namespace FENBETO {
 			dbAcess.addParam( "@CodRegiao", this.CodRegiao );
 			dbAcess.addParam( "@CodSubCanal", this.CodSubCanal );
 			dbAcess.execQueryUpdate( Sql, Banco );
-			Ret = dbAcess.Erros.Count <= 0 ? true : false;
+			Ret = dbAcess.Erros.Count <= 0;
 			if ( !Ret ) {
 				Erros.Add( "Setores.Excluir: " + dbAcess.Erros[0].ToString() );
 				return false;
@@ -181,7 +181,7 @@ namespace FENBETO {
 							this.CodSetor + "," +
 							codRep.ToString() + " )";
 			dbAcPro.Update( Sql, "ems2espe", Banco );
-			bool Ret = dbAcPro.Erro.Count <= 0 ? true : false;
+			bool Ret = dbAcPro.Erro.Count <= 0;
 			if ( !Ret ) {
 				Erros = dbAcPro.Erro;
 				return false;
@@ -196,7 +196,7 @@ namespace FENBETO {
 			dbAcess.addParam( "@CodCanal", this.CodCanal );
 			dbAcess.addParam( "@CodRep", codRep );
 			dbAcess.execQueryUpdate( Sql, Banco );
-			Ret = dbAcess.Erros.Count <= 0 ? true : false;
+			Ret = dbAcess.Erros.Count <= 0;
 			if ( !Ret ) {
 				Erros.Add( "Setores.IncluirRepres: " + dbAcess.Erros[0].ToString() );
 				return false;
@@ -219,7 +219,7 @@ namespace FENBETO {
 							"    AND [cod-sub-canal]=" + this.CodSubCanal +
 							"    AND [cod-rep]=" + codRep.ToString() + " ";
 			dbAcPro.Update( Sql, "ems2espe", Banco );
-			bool Ret = dbAcPro.Erro.Count <= 0 ? true : false;
+			bool Ret = dbAcPro.Erro.Count <= 0;
 			if ( !Ret ) {
 				Erros = dbAcPro.Erro;
 				return false;
@@ -239,7 +239,7 @@ namespace FENBETO {
 			dbAcess.addParam( "@CodCanal", this.CodCanal );
 			dbAcess.addParam( "@CodRep", codRep );
 			dbAcess.execQueryUpdate( Sql, Banco );
-			Ret = dbAcess.Erros.Count <= 0 ? true : false;
+			Ret = dbAcess.Erros.Count <= 0;
 			if ( !Ret ) {
 				Erros.Add( "Setores.ExcluirRepres: " + dbAcess.Erros[0].ToString() );
 				return false;
