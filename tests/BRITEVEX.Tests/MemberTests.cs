@@ -126,7 +126,7 @@ namespace BRITEVEX.Tests
                 Ui.Set(f, "txb_pwd2", "123");
                 Ui.Click(f, "btn_Save");
             });
-            Ui.Click(screen, "btn_mod");
+            Ui.Click(screen, "btn_pwd");
             Assert.Equal(new[] { "两次输入的密码不一致！", "密码设置成功！" }, Ui.Messages);
 
             Ui.Answer = DialogResult.Yes;
@@ -241,9 +241,9 @@ namespace BRITEVEX.Tests
             On<BonusDetail>(f =>
             {
                 Ui.Grid(f).Rows[0].Selected = true;
-                Ui.Click(f, "btn_cancal");
+                Ui.Click(f, "btn_cancel");
                 Ui.Grid(f).Rows[0].Selected = true;
-                Ui.Click(f, "btn_cancal");
+                Ui.Click(f, "btn_cancel");
                 f.Close();
             });
             Ui.Select(screen, "兑换单号", "B1");

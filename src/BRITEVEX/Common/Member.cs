@@ -20,7 +20,7 @@ namespace BRITEVEX.Common
         /// <summary>
         /// 预留账户数值
         /// </summary>
-        private decimal m_fBalance = (decimal)0.0;
+        private decimal m_fBalance = 0m;
 
         /// <summary>
         /// 积分
@@ -120,7 +120,7 @@ namespace BRITEVEX.Common
         /// <summary>
         /// 会员等级
         /// </summary>
-        private int m_strUserGrade = -1;
+        private int m_nUserGrade = -1;
 
         /// <summary>
         /// 会员级别的名称
@@ -465,7 +465,7 @@ namespace BRITEVEX.Common
         /// <summary>
         /// 会员编号
         /// </summary>
-        public string MeberId
+        public string MemberId
         {
             get
             {
@@ -636,13 +636,13 @@ namespace BRITEVEX.Common
             {
                 // The grade defaults to -1 until it is assigned. Callers can test for -1 to find a
                 // member whose grade was never set.
-                return m_strUserGrade;
+                return m_nUserGrade;
             }
             set
             {
                 // Stored without a range check. This class does not keep UserGrade and
                 // UserGradeName consistent with each other.
-                m_strUserGrade = value;
+                m_nUserGrade = value;
             }
         }
 

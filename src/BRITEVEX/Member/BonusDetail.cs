@@ -21,22 +21,22 @@ namespace BRITEVEX.Member
         private DataGridViewTextBoxColumn num;
         private DataGridViewTextBoxColumn subscore;
         private DataGridViewTextBoxColumn workname;
-        private Button btn_cancal;
+        private Button btn_cancel;
         private IContainer components = null;
 
         public BonusDetail(string p1,BonusQuery p2)
         {
-            sno = p1;
+            bonusno = p1;
             parent = p2;
             InitializeComponent();
         }
-        string sno = "";  //兑换单号
+        string bonusno = "";  //兑换单号
         //加载表格数据
         public void LoadDgv()
         {
             // The join adds each line's state as 状态, which the cancel handler checks. Hidden
             // columns stay in the grid, so recordid and bonusno can still be read.
-            string sql = "select a.*,b.state as 状态 from v_bonusdetail a left join s_bonusdetail b on a.recordid=b.recordid where a.bonusno='" + (sno ?? "").Replace("'", "''") + "'";
+            string sql = "select a.*,b.state as 状态 from v_bonusdetail a left join s_bonusdetail b on a.recordid=b.recordid where a.bonusno='" + (bonusno ?? "").Replace("'", "''") + "'";
             dgv.DataSource = DB.GetSql(sql);
               dgv.Columns["recordid"].Visible = false;
             dgv.Columns["bonusno"].Visible = false;
@@ -45,14 +45,14 @@ namespace BRITEVEX.Member
         
         }
 
-        private void SaleDetail_Load(object sender, EventArgs e)
+        private void BonusDetail_Load(object sender, EventArgs e)
         {
-            this.Text = this.Text + "--兑换单号：" + sno;
+            this.Text = this.Text + "--兑换单号：" + bonusno;
             groupBox2.Text = "";
             LoadDgv();
         }
 
-        private void btn_cancal_Click(object sender, EventArgs e)
+        private void btn_cancel_Click(object sender, EventArgs e)
         {
             //注销兑换记录
             if ( dgv.SelectedRows.Count== 0)
@@ -116,7 +116,7 @@ namespace BRITEVEX.Member
             this.num = new DataGridViewTextBoxColumn();
             this.subscore = new DataGridViewTextBoxColumn();
             this.workname = new DataGridViewTextBoxColumn();
-            this.btn_cancal = new Button();
+            this.btn_cancel = new Button();
             this.groupBox2.SuspendLayout();
             ((ISupportInitialize)(this.dgv)).BeginInit();
             this.SuspendLayout();
@@ -187,27 +187,27 @@ namespace BRITEVEX.Member
             this.workname.DataPropertyName = "workname";
             this.workname.HeaderText = "服务员工";
             this.workname.Name = "workname";
-            // btn_cancal
-            this.btn_cancal.BackColor = Color.FromArgb(192, 192, 255);
-            this.btn_cancal.FlatStyle = FlatStyle.Popup;
-            this.btn_cancal.Location = new Point(667, 59);
-            this.btn_cancal.Name = "btn_cancal";
-            this.btn_cancal.Size = new Size(87, 25);
-            this.btn_cancal.TabIndex = 154;
-            this.btn_cancal.Text = "注销兑换记录";
-            this.btn_cancal.UseVisualStyleBackColor = false;
-            this.btn_cancal.Click += new EventHandler(this.btn_cancal_Click);
+            // btn_cancel
+            this.btn_cancel.BackColor = Color.FromArgb(192, 192, 255);
+            this.btn_cancel.FlatStyle = FlatStyle.Popup;
+            this.btn_cancel.Location = new Point(667, 59);
+            this.btn_cancel.Name = "btn_cancel";
+            this.btn_cancel.Size = new Size(87, 25);
+            this.btn_cancel.TabIndex = 154;
+            this.btn_cancel.Text = "注销兑换记录";
+            this.btn_cancel.UseVisualStyleBackColor = false;
+            this.btn_cancel.Click += new EventHandler(this.btn_cancel_Click);
             // BonusDetail
             this.AutoScaleDimensions = new SizeF(6F, 12F);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = Color.FromArgb(194, 217, 247);
             this.ClientSize = new Size(766, 332);
-            this.Controls.Add(this.btn_cancal);
+            this.Controls.Add(this.btn_cancel);
             this.Controls.Add(this.groupBox2);
             this.Name = "BonusDetail";
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "积分兑换明细";
-            this.Load += new EventHandler(this.SaleDetail_Load);
+            this.Load += new EventHandler(this.BonusDetail_Load);
             this.groupBox2.ResumeLayout(false);
             ((ISupportInitialize)(this.dgv)).EndInit();
             this.ResumeLayout(false);

@@ -30,7 +30,7 @@ namespace BRITEVEX.Member
             this.btn_excel = new System.Windows.Forms.Button();
             this.btn_photo = new System.Windows.Forms.Button();
             this.btn_lost = new System.Windows.Forms.Button();
-            this.btn_mod = new System.Windows.Forms.Button();
+            this.btn_pwd = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.dgv)).BeginInit();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
@@ -131,7 +131,7 @@ namespace BRITEVEX.Member
             this.groupBox2.Controls.Add(this.btn_excel);
             this.groupBox2.Controls.Add(this.btn_photo);
             this.groupBox2.Controls.Add(this.btn_lost);
-            this.groupBox2.Controls.Add(this.btn_mod);
+            this.groupBox2.Controls.Add(this.btn_pwd);
             this.groupBox2.Controls.Add(this.btn_query);
             this.groupBox2.Controls.Add(this.btn_sm);
             this.groupBox2.Controls.Add(this.txb_no);
@@ -214,17 +214,17 @@ namespace BRITEVEX.Member
             this.btn_lost.UseVisualStyleBackColor = false;
             this.btn_lost.Click += new System.EventHandler(this.btn_lost_Click);
             // 
-            // btn_mod
+            // btn_pwd
             // 
-            this.btn_mod.BackColor = System.Drawing.Color.FromArgb(192, 192, 255);
-            this.btn_mod.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.btn_mod.Location = new System.Drawing.Point(248, 16);
-            this.btn_mod.Name = "btn_mod";
-            this.btn_mod.Size = new System.Drawing.Size(61, 23);
-            this.btn_mod.TabIndex = 122;
-            this.btn_mod.Text = "设置密码";
-            this.btn_mod.UseVisualStyleBackColor = false;
-            this.btn_mod.Click += new System.EventHandler(this.btn_mod_Click);
+            this.btn_pwd.BackColor = System.Drawing.Color.FromArgb(192, 192, 255);
+            this.btn_pwd.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
+            this.btn_pwd.Location = new System.Drawing.Point(248, 16);
+            this.btn_pwd.Name = "btn_pwd";
+            this.btn_pwd.Size = new System.Drawing.Size(61, 23);
+            this.btn_pwd.TabIndex = 122;
+            this.btn_pwd.Text = "设置密码";
+            this.btn_pwd.UseVisualStyleBackColor = false;
+            this.btn_pwd.Click += new System.EventHandler(this.btn_pwd_Click);
             // 
             // MemberQuery
             // 
@@ -250,7 +250,7 @@ namespace BRITEVEX.Member
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Button btn_query;
         private System.Windows.Forms.GroupBox groupBox2;
-        private System.Windows.Forms.Button btn_mod;
+        private System.Windows.Forms.Button btn_pwd;
         private System.Windows.Forms.Button btn_lost;
         private System.Windows.Forms.Button btn_photo;
         private System.Windows.Forms.Button btn_import;

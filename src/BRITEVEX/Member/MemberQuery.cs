@@ -16,20 +16,19 @@ namespace BRITEVEX.Member
         private delegate void delegateMethod();
         public void LoadDgv2()
         {
-            thd1 = new Thread(AddClient);
+            thd1 = new Thread(SyncWeiXinAndLoadDgv);
             thd1.Start();
         }
         /// <summary>
         /// This runs on the worker thread. Func.GetWeiXin runs first, and only in that mode, before
         /// Invoke fills the grid on the UI thread.
         /// </summary>
-        private void AddClient()
+        private void SyncWeiXinAndLoadDgv()
         {
             if (Global.flag == "单机版") Func.GetWeiXin();
             try
             {
-                delegateMethod MyDelegate = new delegateMethod(LoadDgv);
-                this.Invoke(MyDelegate);
+                this.Invoke(new delegateMethod(LoadDgv));
             }
             catch (Exception)
             {
@@ -98,7 +97,7 @@ namespace BRITEVEX.Member
             }
         }
 
-        private void btn_mod_Click(object sender, EventArgs e)
+        private void btn_pwd_Click(object sender, EventArgs e)
         {
             if (dgv.SelectedRows.Count == 0)
             {
@@ -181,8 +180,8 @@ namespace BRITEVEX.Member
             DataTable dt4 = DB.GetSql("select * from s_bonusmain where  member='" + memberkey + "'");
             DataTable dt5 = DB.GetSql("select * from s_salemain where member='" + memberkey + "'");
             // A row in any of the five tables blocks deletion, for example 0+0+1+0+0 = 1.
-            int index = dt1.Rows.Count + dt2.Rows.Count + dt3.Rows.Count + dt4.Rows.Count + dt5.Rows.Count;
-            if (index > 0)
+            int recordCount = dt1.Rows.Count + dt2.Rows.Count + dt3.Rows.Count + dt4.Rows.Count + dt5.Rows.Count;
+            if (recordCount > 0)
             {
                 MessageBox.Show("该会员存在业务记录，无法删除！", "提示");
                 return;

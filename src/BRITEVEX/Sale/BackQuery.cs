@@ -39,10 +39,10 @@ namespace BRITEVEX.Sale
         {
             // Both ends are reduced to whole days, so the time part of each picker is ignored and
             // the range covers complete days.
-            string dtString = dtp_start.Value.ToShortDateString();
-            string dtStr = dtp_end.Value.ToShortDateString();            
+            string startDate = dtp_start.Value.ToShortDateString();
+            string endDate = dtp_end.Value.ToShortDateString();
             //历史数据
-            string hissql = "select b.saleno,b.saletype,b.member,b.member_name,a.backtime,a.operator,a.cardback,a.cashback,a.backno from s_backmain a left join v_salemain b on a.saleno=b.saleno where a.org=" + Global.orgid + " and datediff('d',backtime,'" + dtString + "')<=0 and datediff('d',backtime,'" + dtStr + "')>=0";          
+            string hissql = "select b.saleno,b.saletype,b.member,b.member_name,a.backtime,a.operator,a.cardback,a.cashback,a.backno from s_backmain a left join v_salemain b on a.saleno=b.saleno where a.org=" + Global.orgid + " and datediff('d',backtime,'" + startDate + "')<=0 and datediff('d',backtime,'" + endDate + "')>=0";          
 
             if (txb_no.Text.Trim() != "")
                 hissql = hissql + " and b.saleno like'%" + txb_no.Text.Trim().Replace("'", "''") + "%'";
@@ -55,7 +55,7 @@ namespace BRITEVEX.Sale
             dgv.Columns["backno"].Visible = false;
         }
 
-        private void SaleQuery_Load(object sender, EventArgs e)
+        private void BackQuery_Load(object sender, EventArgs e)
         {
             LoadDgv();
         }
@@ -75,8 +75,8 @@ namespace BRITEVEX.Sale
             if (dgv.SelectedRows.Count > 0)
             {
                 // The hidden backno column is the key passed to the detail dialog.
-                string code = dgv.SelectedRows[0].Cells["backno"].Value.ToString();
-                BackDetail bd = new BackDetail(code);
+                string backno = dgv.SelectedRows[0].Cells["backno"].Value.ToString();
+                BackDetail bd = new BackDetail(backno);
                 bd.ShowDialog();
                 bd.Dispose();
             }
@@ -347,7 +347,7 @@ namespace BRITEVEX.Sale
             this.Controls.Add(this.groupBox1);
             this.Name = "BackQuery";
             this.Size = new Size(962, 557);
-            this.Load += new EventHandler(this.SaleQuery_Load);
+            this.Load += new EventHandler(this.BackQuery_Load);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
             this.groupBox2.ResumeLayout(false);

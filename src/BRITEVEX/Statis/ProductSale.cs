@@ -64,7 +64,7 @@ namespace BRITEVEX.Statis
             groupBox2.Text = "商品销售统计：从 " + starttime +" 到 "+endtime;        
         }
 
-        private void Reward_Load(object sender, EventArgs e)
+        private void ProductSale_Load(object sender, EventArgs e)
         {
             DataBind.CmbProduct(cmb_product);
             LoadDgv();
@@ -350,7 +350,7 @@ namespace BRITEVEX.Statis
             this.Controls.Add(this.groupBox1);
             this.Name = "ProductSale";
             this.Size = new Size(988, 640);
-            this.Load += new EventHandler(this.Reward_Load);
+            this.Load += new EventHandler(this.ProductSale_Load);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
             this.groupBox3.ResumeLayout(false);

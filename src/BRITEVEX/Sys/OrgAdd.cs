@@ -27,7 +27,7 @@ namespace BRITEVEX.Sys
             orgid = p2;//接收机构ID
             InitializeComponent();
         }
-        private void RoleAdd_Load(object sender, EventArgs e)
+        private void OrgAdd_Load(object sender, EventArgs e)
         {
             //修改时
             if (orgid != "")
@@ -169,7 +169,7 @@ namespace BRITEVEX.Sys
             Name = "OrgAdd";
             StartPosition = FormStartPosition.CenterParent;
             Text = "新增组织机构";
-            Load += new EventHandler(this.RoleAdd_Load);
+            Load += new EventHandler(this.OrgAdd_Load);
             ResumeLayout(false);
             PerformLayout();
         }
