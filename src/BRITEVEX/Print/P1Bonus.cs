@@ -65,8 +65,7 @@ namespace BRITEVEX.Print
             // event runs it once however often print is called.
             this.printd_pos.PrintPage -= new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
             this.printd_pos.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
-            var print = new System.Drawing.Printing.Margins(2, 2, 2, 2);
-            printd_pos.DefaultPageSettings.Margins = print;
+            printd_pos.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(2, 2, 2, 2);
             // Paper width is 58 mm converted by getYc to hundredths of an inch (228); height 6000
             // (60 inches) lets the whole receipt fit on one page, since the handler never sets
             // HasMorePages.
@@ -181,11 +180,11 @@ namespace BRITEVEX.Print
         /// <summary>
         /// 转换长度
         /// </summary>
-        int getYc(double cm)
+        int getYc(double mm)
         {
             // Converts millimetres to hundredths of an inch, the unit PaperSize uses: 58 / 25.4 *
             // 100 = 228.3, cast down to 228.
-            return (int)(cm / 25.4 * 100);
+            return (int)(mm / 25.4 * 100);
         }
         /// <summary>
         /// 获取打印字符串

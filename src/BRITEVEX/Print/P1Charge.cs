@@ -151,12 +151,12 @@ namespace BRITEVEX.Print
         #endregion
 
         #region 根据毫米计算长度
-        private int getYc(double cm)
+        private int getYc(double mm)
         {
             // Treats the input as millimetres and returns hundredths of an inch, the unit
             // PaperSize expects. For example, 58 mm gives 58 / 25.4 * 100 = 228.3, which truncates
             // to 228.
-            return (int)(cm / 25.4 * 100);
+            return (int)(mm / 25.4 * 100);
         }
         #endregion
 

@@ -152,7 +152,7 @@ namespace BRITEVEX.Print
                 // Each item takes two lines: the row number and figures first, then the product
                 // name on the next line, because the name would not fit beside the figures at this
                 // width.
-                e.Graphics.DrawString((i + 1) + "--    " + p_num + this.GetNull(p_num) + "  " + p_price + this.GetNull(p_price) + "  " + p_discount + this.GetNull(p_discount) + "  " + p_amount, new Font(new FontFamily("黑体"), 9), Brushes.Black, 0, pos_y);
+                e.Graphics.DrawString((i + 1) + "--    " + p_num + this.GetSpaces(p_num) + "  " + p_price + this.GetSpaces(p_price) + "  " + p_discount + this.GetSpaces(p_discount) + "  " + p_amount, new Font(new FontFamily("黑体"), 9), Brushes.Black, 0, pos_y);
                 pos_y = pos_y + 20;
                 e.Graphics.DrawString(p_item, new Font(new FontFamily("黑体"), 9), Brushes.Black, 0, pos_y);
             }
@@ -193,19 +193,19 @@ namespace BRITEVEX.Print
         /// spaces. A value of 5 or more characters gets a single space, so long values push the
         /// later columns right.
         /// </summary>
-        private string GetNull(string pText)
+        private string GetSpaces(string pText)
         {
             int maxPos = 5;
             int cPos = pText.Length;
             int dPos = maxPos - cPos;
             if (dPos > 0)
             {
-                string nullStr = "";
+                string spaces = "";
                 for (int i = 0; i < dPos; i++)
                 {
-                    nullStr = nullStr + " ";
+                    spaces = spaces + " ";
                 }
-                return nullStr;
+                return spaces;
             }
             else
             {

@@ -50,9 +50,7 @@ namespace BRITEVEX.Print
 			this.printd_pos.PrintController = new System.Drawing.Printing.StandardPrintController();
 			this.printd_pos.PrintPage -= new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
 			this.printd_pos.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
-			System.Drawing.Printing.Margins margins_;
-			margins_ = new System.Drawing.Printing.Margins(2, 2, 2, 2);
-			this.printd_pos.DefaultPageSettings.Margins = margins_;
+			this.printd_pos.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(2, 2, 2, 2);
 			// Width is 228 hundredths of an inch. Height is 6000, i.e. 60 inches, so a full
 			// receipt fits on one page and PrintPage runs once.
 			this.printd_pos.DefaultPageSettings.PaperSize = new System.Drawing.Printing.PaperSize("First custom size",this.getYc(58.0), 6000);
@@ -76,9 +74,7 @@ namespace BRITEVEX.Print
 			this.printd_pos.PrintController = new System.Drawing.Printing.StandardPrintController();
 			this.printd_pos.PrintPage -= new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
 			this.printd_pos.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printd_pos_PrintPage);
-			System.Drawing.Printing.Margins margins_;
-			margins_ = new System.Drawing.Printing.Margins(2, 2, 2, 2);
-			this.printd_pos.DefaultPageSettings.Margins = margins_;
+			this.printd_pos.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(2, 2, 2, 2);
 			// The preview page is only 600 high (6 inches), enough to show the receipt body at 1:1
 			// zoom.
 			this.printd_pos.DefaultPageSettings.PaperSize = new System.Drawing.Printing.PaperSize("First custom size", this.getYc(58.0), 600);
@@ -88,7 +84,7 @@ namespace BRITEVEX.Print
 		}
 
 		/// <summary>
-		/// Runs once per page. Everything is laid out top-down with num as the running y offset in
+		/// Runs once per page. Everything is laid out top-down with line as the running y offset in
 		/// hundredths of an inch.
 		/// </summary>
 		private void printd_pos_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
@@ -116,40 +112,40 @@ namespace BRITEVEX.Print
 			System.Drawing.StringFormat stringFormat = new System.Drawing.StringFormat();
 			// Starts 3 units below the top margin. Most lines advance 20. The signature line gets
 			// 30 above and below for room to sign.
-			int num = 3;
-			e.Graphics.DrawString(Func.PrintCenter(BRITEVEX.Common.SysInfo.CompanyName), new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, (float)0, (float)num, stringFormat);
-			num += 20;
-			e.Graphics.DrawString("================================", new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF((float)0, (float)num));
-			num += 20;
-			e.Graphics.DrawString("消费时间：" + this.opertime, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 20;
-			e.Graphics.DrawString("会员卡号：" + this.memberno, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 20;
-			e.Graphics.DrawString("会员姓名：" + member_name, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 20;
-			e.Graphics.DrawString("消费商品：" + this.product, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 20;
-			e.Graphics.DrawString("消费数量：" + this.num, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 20;
-			e.Graphics.DrawString("服务员工：" + this.worker, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 20;
-			e.Graphics.DrawString("剩余次数：" + times, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 20;
-			e.Graphics.DrawString("操作员：" + this.addperson, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 20;
-			e.Graphics.DrawString("联系方式：" + BRITEVEX.Common.SysInfo.ReportTel, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 30;
-			e.Graphics.DrawString("确认签字：", new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, (float)0, (float)num);
-			num += 30;
-			e.Graphics.DrawString("================================", new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF((float)0, (float)num));
-			num += 20;
-			e.Graphics.DrawString(Func.PrintCenter("欢迎再次光临！"), new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF((float)0, (float)num), stringFormat);
-			num += 20;
-			e.Graphics.DrawString(Func.PrintCenter("多谢惠顾！"), new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF((float)0, (float)num), stringFormat);
+			int line = 3;
+			e.Graphics.DrawString(Func.PrintCenter(BRITEVEX.Common.SysInfo.CompanyName), new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, 0, line, stringFormat);
+			line += 20;
+			e.Graphics.DrawString("================================", new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF(0, line));
+			line += 20;
+			e.Graphics.DrawString("消费时间：" + this.opertime, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, 0, line);
+			line += 20;
+			e.Graphics.DrawString("会员卡号：" + this.memberno, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, 0, line);
+			line += 20;
+			e.Graphics.DrawString("会员姓名：" + member_name, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, 0, line);
+			line += 20;
+			e.Graphics.DrawString("消费商品：" + this.product, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, 0, line);
+			line += 20;
+			e.Graphics.DrawString("消费数量：" + this.num, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, 0, line);
+			line += 20;
+			e.Graphics.DrawString("服务员工：" + this.worker, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, 0, line);
+			line += 20;
+			e.Graphics.DrawString("剩余次数：" + times, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, 0, line);
+			line += 20;
+			e.Graphics.DrawString("操作员：" + this.addperson, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, 0, line);
+			line += 20;
+			e.Graphics.DrawString("联系方式：" + BRITEVEX.Common.SysInfo.ReportTel, new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 9f), System.Drawing.Brushes.Black, 0, line);
+			line += 30;
+			e.Graphics.DrawString("确认签字：", new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, 0, line);
+			line += 30;
+			e.Graphics.DrawString("================================", new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF(0, line));
+			line += 20;
+			e.Graphics.DrawString(Func.PrintCenter("欢迎再次光临！"), new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF(0, line), stringFormat);
+			line += 20;
+			e.Graphics.DrawString(Func.PrintCenter("多谢惠顾！"), new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF(0, line), stringFormat);
 			// The last mark sits 50 below the closing greeting, so the printed area runs past it
 			// before the paper stops.
-			num += 50;
-			e.Graphics.DrawString("-    ", new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF((float)0, (float)num));
+			line += 50;
+			e.Graphics.DrawString("-    ", new System.Drawing.Font(new System.Drawing.FontFamily("黑体"), 10f), System.Drawing.Brushes.Black, new System.Drawing.PointF(0, line));
 		}
 
 		private static string SqlText(string value)
@@ -159,11 +155,11 @@ namespace BRITEVEX.Print
 			return value == null ? null : value.Replace("'", "''");
 		}
 
-		private int getYc(double cm)
+		private int getYc(double mm)
 		{
 			// Treats the value as millimetres and returns hundredths of an inch, the unit
 			// PaperSize uses; 58.0 gives 58 / 25.4 * 100 = 228.3, truncated to 228.
-			return (int)(cm / 25.4 * 100);
+			return (int)(mm / 25.4 * 100);
 		}
 	}
 }
