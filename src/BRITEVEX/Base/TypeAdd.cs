@@ -171,8 +171,8 @@ namespace BRITEVEX.Base
             }
             if (txb_Name.Text.Trim() != gradename)
             {
-                DataTable dt111 = DB.GetSql("select * from MEMBER_GRADE where GRADE_NAME='" + txb_Name.Text.Trim().Replace("'", "''") + "'");
-                if (dt111.Rows.Count > 0)
+                DataTable dt = DB.GetSql("select * from MEMBER_GRADE where GRADE_NAME='" + txb_Name.Text.Trim().Replace("'", "''") + "'");
+                if (dt.Rows.Count > 0)
                 {
                     MessageBox.Show("该类型名称已存在", "提示");
                     txb_Name.Focus();
@@ -191,7 +191,7 @@ namespace BRITEVEX.Base
                 txb_discount.Focus();
                 return;
             }
-            string sql = "";
+            string sql;
             if (id == "")
             {
                 sql = "insert into MEMBER_GRADE(GRADE_NAME,DISCOUNT_PERCENT) values('" + txb_Name.Text.Trim().Replace("'", "''") + "'," + txb_discount.Text.Trim() + ")";

@@ -246,7 +246,6 @@ namespace BRITEVEX.Common
                 dtTemp.Rows.Add(dr2);
             }
 
-            string para_KOUCHU_CARD_BALANCE2 = "无卡消费";
             string para_MEMBER_BLANCE2 = "无卡消费";
             string para_MEMBER_BLANCE1 = "";
             // The balance is looked up only when a member number is given; with an empty number or
@@ -317,7 +316,6 @@ namespace BRITEVEX.Common
                 dtTemp.Rows.Add(dr2);
             }
 
-            string para_KOUCHU_CARD_BALANCE2 = "无卡消费";
             string para_MEMBER_BLANCE2 = "无卡消费";
             string para_MEMBER_BLANCE1 = "";
             if (strMemberNo != "")

@@ -185,8 +185,8 @@ namespace BRITEVEX.Member
                     else
                     {
                         ArrayList sqlList = new ArrayList();
-                        string m1 = "";
-                        string m2 = "";
+                        string m1;
+                        string m2;
                         // Any type text other than 积分 falls through to the card balance branch.
                         if (cmb_type.Text == "积分")
                         {

@@ -37,9 +37,9 @@ namespace BRITEVEX.WeiXin
             if (promoteid != "")
             {
                 Text = "修改活动";
-                string sql11 = "select promotename from wx_promote where recordid=" + promoteid;
-                DataTable dt11 = DB.GetSql(sql11);
-                txb_Name.Text = dt11.Rows[0][0].ToString();
+                string sql = "select promotename from wx_promote where recordid=" + promoteid;
+                DataTable dt = DB.GetSql(sql);
+                txb_Name.Text = dt.Rows[0][0].ToString();
             }
         }
 
@@ -59,7 +59,7 @@ namespace BRITEVEX.WeiXin
                 txb_Name.Focus();
                 return;
             }
-            string sql1 = "";
+            string sql1;
             if (promoteid == "")
                 sql1 = "insert into wx_promote(promotename) values('" + txb_Name.Text.Trim().Replace("'", "''") + "')";
             else
