@@ -81,11 +81,11 @@ namespace BRITEVEX
                     }
 
                     item.Cursor = Cursors.Hand;
-                    item.CustomerClick += new EventHandler(item_CustomerClick);
-                    item.CustomerMove += new MouseEventHandler(item_CustomerMove);
-                    item.CustomerDown += new MouseEventHandler(item_CustomerDown);
-                    item.CustomerUp += new MouseEventHandler(item_CustomerUp);
-                    item.CustomerLeave += new EventHandler(item_CustomerLeave);
+                    item.CustomClick += new EventHandler(item_CustomClick);
+                    item.CustomMove += new MouseEventHandler(item_CustomMove);
+                    item.CustomDown += new MouseEventHandler(item_CustomDown);
+                    item.CustomUp += new MouseEventHandler(item_CustomUp);
+                    item.CustomLeave += new EventHandler(item_CustomLeave);
                     item.Parent = this.flowLayoutPanel1;
                     item.Visible = true;
                     this._toolBarItemList.Add(item);
@@ -110,26 +110,26 @@ namespace BRITEVEX
         }
 
         //移动出的样式
-        void item_CustomerLeave(object sender, EventArgs e)
+        void item_CustomLeave(object sender, EventArgs e)
         {
             (sender as ToolBarItem).MouseMoveFlg = false;
             (sender as ToolBarItem).BGroundImage = null;
         }
 
         //点击的样式
-        void item_CustomerDown(object sender, MouseEventArgs e)
+        void item_CustomDown(object sender, MouseEventArgs e)
         {
             (sender as ToolBarItem).MouseDownFlg = true;
             (sender as ToolBarItem).BGroundImage = (sender as ToolBarItem).MouseDownImage;
         }
         //抬起时的样式
-        void item_CustomerUp(object sender, MouseEventArgs e)
+        void item_CustomUp(object sender, MouseEventArgs e)
         {
             (sender as ToolBarItem).MouseDownFlg = false;
             (sender as ToolBarItem).BGroundImage = (sender as ToolBarItem).MouseMoveImage;
         }
         //移动工具栏按钮样式
-        void item_CustomerMove(object sender, MouseEventArgs e)
+        void item_CustomMove(object sender, MouseEventArgs e)
         {
             // A pressed button keeps its pressed image while the mouse moves. MouseMoveFlg makes
             // the reset run once per entry, not on every move. Clearing all buttons first leaves
@@ -148,7 +148,7 @@ namespace BRITEVEX
             }
         }
         //点击工具栏按钮事件
-        void item_CustomerClick(object sender, EventArgs e)
+        void item_CustomClick(object sender, EventArgs e)
         {
             // The caption selects the screen; MethodName is not used here.
             Global.mainform.ShowForm(((ToolBarItem)sender).Caption);

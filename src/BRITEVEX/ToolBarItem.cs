@@ -9,11 +9,11 @@ namespace BRITEVEX
         private PictureBox pictureBox1; //minpicture
         private Label label1;             //caption
         //event
-        private EventHandler CustomerClickEvent;
-        private MouseEventHandler CustomerMoveEvent;
-        private MouseEventHandler CustomerUpEvent;
-        private MouseEventHandler CustomerDownEvent;
-        private EventHandler CustomerLeaveEvent;
+        private EventHandler CustomClickEvent;
+        private MouseEventHandler CustomMoveEvent;
+        private MouseEventHandler CustomUpEvent;
+        private MouseEventHandler CustomDownEvent;
+        private EventHandler CustomLeaveEvent;
 
         /// <summary> 
         /// 清理所有正在使用的资源。
@@ -98,64 +98,64 @@ namespace BRITEVEX
             label1.Parent = this;
             pictureBox1.Parent = this;
         }
-        //customer defined click event
-        public event System.EventHandler CustomerClick
+        //custom click event
+        public event System.EventHandler CustomClick
         {
             add
             {
-                CustomerClickEvent += value;
+                CustomClickEvent += value;
             }
             remove
             {
-                CustomerClickEvent -= value;
+                CustomClickEvent -= value;
             }
         }
-        //customer define mousemove event
-        public event MouseEventHandler CustomerMove
+        //custom mousemove event
+        public event MouseEventHandler CustomMove
         {
             add
             {
-                CustomerMoveEvent += value;
+                CustomMoveEvent += value;
             }
             remove
             {
-                CustomerMoveEvent -= value;
+                CustomMoveEvent -= value;
             }
         }
-        //customer define mouseup event
-        public event MouseEventHandler CustomerUp
+        //custom mouseup event
+        public event MouseEventHandler CustomUp
         {
             add
             {
-                CustomerUpEvent += value;
+                CustomUpEvent += value;
             }
             remove
             {
-                CustomerUpEvent -= value;
+                CustomUpEvent -= value;
             }
         }
-        //customer define mousedown event
-        public event MouseEventHandler CustomerDown
+        //custom mousedown event
+        public event MouseEventHandler CustomDown
         {
             add
             {
-                CustomerDownEvent += value;
+                CustomDownEvent += value;
             }
             remove
             {
-                CustomerDownEvent -= value;
+                CustomDownEvent -= value;
             }
         }
-        //customer define mouseleave event
-        public event System.EventHandler CustomerLeave
+        //custom mouseleave event
+        public event System.EventHandler CustomLeave
         {
             add
             {
-                CustomerLeaveEvent += value;
+                CustomLeaveEvent += value;
             }
             remove
             {
-                CustomerLeaveEvent -= value;
+                CustomLeaveEvent -= value;
             }
         }
         //property encasulation
@@ -263,69 +263,69 @@ namespace BRITEVEX
         //in this part,we call clientside's special event
         private void pictureBox1_Click(object sender, System.EventArgs e)
         {
-            if (this.CustomerClickEvent != null)
-                this.CustomerClickEvent(this, e);
+            if (this.CustomClickEvent != null)
+                this.CustomClickEvent(this, e);
         }
         private void label1_Click(object sender, System.EventArgs e)
         {
-            if (this.CustomerClickEvent != null)
-                this.CustomerClickEvent(this, e);
+            if (this.CustomClickEvent != null)
+                this.CustomClickEvent(this, e);
         }
         private void ToolBarItem_Click(object sender, System.EventArgs e)
         {
-            if (this.CustomerClickEvent != null)
-                this.CustomerClickEvent(this, e);
+            if (this.CustomClickEvent != null)
+                this.CustomClickEvent(this, e);
         }
         private void pictureBox1_MouseMove(object sender, MouseEventArgs e)
         {
-            if (this.CustomerMoveEvent != null)
-                this.CustomerMoveEvent(this, e);
+            if (this.CustomMoveEvent != null)
+                this.CustomMoveEvent(this, e);
         }
         private void label1_MouseMove(object sender, MouseEventArgs e)
         {
-            if (this.CustomerMoveEvent != null)
-                this.CustomerMoveEvent(this, e);
+            if (this.CustomMoveEvent != null)
+                this.CustomMoveEvent(this, e);
         }
         private void ToolBarItem_MouseMove(object sender, MouseEventArgs e)
         {
-            if (this.CustomerMoveEvent != null)
-                this.CustomerMoveEvent(this, e);
+            if (this.CustomMoveEvent != null)
+                this.CustomMoveEvent(this, e);
         }
 
         private void pictureBox1_MouseUp(object sender, MouseEventArgs e)
         {
-            if (this.CustomerUpEvent != null)
-                this.CustomerUpEvent(this, e);
+            if (this.CustomUpEvent != null)
+                this.CustomUpEvent(this, e);
         }
         private void label1_MouseUp(object sender, MouseEventArgs e)
         {
-            if (this.CustomerUpEvent != null)
-                this.CustomerUpEvent(this, e);
+            if (this.CustomUpEvent != null)
+                this.CustomUpEvent(this, e);
         }
         private void ToolBarItem_MouseUp(object sender, MouseEventArgs e)
         {
-            if (this.CustomerUpEvent != null)
-                this.CustomerUpEvent(this, e);
+            if (this.CustomUpEvent != null)
+                this.CustomUpEvent(this, e);
         }
         private void label1_MouseDown(object sender, MouseEventArgs e)
         {
-            if (this.CustomerDownEvent != null)
-                this.CustomerDownEvent(this, e);
+            if (this.CustomDownEvent != null)
+                this.CustomDownEvent(this, e);
         }
         private void pictureBox1_MouseDown(object sender, MouseEventArgs e)
         {
-            if (this.CustomerDownEvent != null)
-                this.CustomerDownEvent(this, e);
+            if (this.CustomDownEvent != null)
+                this.CustomDownEvent(this, e);
         }
         private void ToolBarItem_MouseDown(object sender, MouseEventArgs e)
         {
-            if (this.CustomerDownEvent != null)
-                this.CustomerDownEvent(this, e);
+            if (this.CustomDownEvent != null)
+                this.CustomDownEvent(this, e);
         }
         private void ToolBarItem_MouseLeave(object sender, System.EventArgs e)
         {
-            if (this.CustomerLeaveEvent != null)
-                this.CustomerLeaveEvent(this, e);
+            if (this.CustomLeaveEvent != null)
+                this.CustomLeaveEvent(this, e);
         }
         //user define method
         public void ClickExcute()
