@@ -10,17 +10,13 @@ namespace BRITEVEX.SMS
     {
         public static string getMD5(string source)
         {
-            string hashString = "";
-
             try
             {
                 System.Security.Cryptography.MD5 securityMD5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
                 byte[] hashValue = securityMD5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(source));
                 // BitConverter yields uppercase pairs joined by dashes; stripping them leaves 32
                 // uppercase hex characters.
-                hashString = System.BitConverter.ToString(hashValue).Replace("-", "");
-
-                return hashString;
+                return System.BitConverter.ToString(hashValue).Replace("-", "");
             }
             catch (Exception)
             {
