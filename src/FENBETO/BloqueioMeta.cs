@@ -133,7 +133,6 @@ namespace FENBETO
         private bool Validar(string Status, string Banco)
         {
             Erros.Clear();
-            DataSet DsBuscaCod = new DataSet();
 
             if (Status == "mod")
             {
@@ -151,14 +150,13 @@ namespace FENBETO
 
             if (Status == "add")
             {
-                DsBuscaCod = new DataSet();
                 // Values are embedded as literals with single quotes doubled by Aspas, so a code
                 // like O'X becomes 'O''X'.
                 Sql = "SELECT itCodFam FROM fenbeto_bloq_meta_itemfam " +
                       " WHERE itCodFam = '" + Aspas(this.ItCodFam) + "' " +
                       "   AND tpItem = '" + Aspas(this.TpItem) + "' ";
 
-                DsBuscaCod = dbAcess.execSql(Sql, Banco);
+                DataSet DsBuscaCod = dbAcess.execSql(Sql, Banco);
 
                 if (dbAcess.Erros.Count > 0)
                 {

@@ -189,7 +189,6 @@ namespace FENBETO
 
       if (Status == "add")
       {
-        dsLocal = new DataSet();
         Sql = "SELECT CodCanal FROM metas_canais "
               + " WHERE CodCanal=" + CodCanal + " ";
         dsLocal = dbAcess.execSql(Sql, Banco);

@@ -167,13 +167,12 @@ namespace FENBETO
 			}
 
 			if (Status == "add") {
-				DataSet tbAreas = new DataSet();
 				Sql = "SELECT CodArea FROM metas_areas " +
 					" WHERE CodArea=" + CodArea +
 					"   AND CodRegiao=" + CodRegiao +
 					"    AND CodCanal=" + CodCanal +
 					" "; 
-				tbAreas = dbAcess.execSql(Sql, Banco);
+				DataSet tbAreas = dbAcess.execSql(Sql, Banco);
 
 				if (dbAcess.Erros.Count > 0)
 				{

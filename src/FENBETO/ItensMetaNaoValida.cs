@@ -26,8 +26,6 @@ namespace FENBETO
         public DataSet LocalizarItemMes(string item1, string item2, int especie, int grupo,
                                         int categoria, int linha, DateTime periodo, string Banco)
         {
-            DataSet ds = new DataSet();
-
             Sql = "SELECT it.descItem as descItem, it.itCodigo as Cod FROM ldp_item it " +
                   " INNER JOIN ldp_ld_ext_item ext_it " +
                   "    ON it.itCodigo = ext_it.ItCodigo " +
@@ -42,7 +40,7 @@ namespace FENBETO
             Sql += " AND it.itCodigo NOT IN (SELECT itCodigo FROM ldp_ld_item_nao_trava_meta WHERE " +
                     " itCodigo = it.itCodigo AND dtValidade = '" + Funcoes.getDataSqlN(periodo) + "')";
 
-            ds = dbAcess.execSql(Sql, Banco);
+            DataSet ds = dbAcess.execSql(Sql, Banco);
 
             if (dbAcess.Erros.Count > 0)
             {
@@ -60,8 +58,6 @@ namespace FENBETO
                                         int categoria, int linha, DateTime periodo, string Banco)
         {
 
-            DataSet ds = new DataSet();
-
             Sql = "SELECT it.descItem as descItem, it.itCodigo as Cod FROM ldp_item it " +
                   " INNER JOIN ldp_ld_ext_item ext_it " +
                   "    ON it.itCodigo = ext_it.ItCodigo " +
@@ -75,7 +71,7 @@ namespace FENBETO
             Sql += (categoria != 0 ? " AND ext_it.CodCatLinha = " + categoria : " AND ext_it.CodCatLinha <> " + categoria);
             Sql += (linha != 0 ? " AND ext_it.CodLinha = " + linha : " AND ext_it.CodLinha <> " + linha);
 
-            ds = dbAcess.execSql(Sql, Banco);
+            DataSet ds = dbAcess.execSql(Sql, Banco);
 
             if (dbAcess.Erros.Count > 0)
             {
@@ -92,14 +88,13 @@ namespace FENBETO
         /// </summary>
         public bool ReplicarDadosMes(DateTime dt1, DateTime dt2, string Banco)
         {
-            DataSet ds = new DataSet();
             // The ERP connection is built once and reused for every row of the loop.
             DbAcessoProgress db = new DbAcessoProgress("ems2espe", false, true, Banco);
             
             Sql = "SELECT itCodigo FROM ldp_ld_item_nao_trava_meta WHERE dtValidade = '" + Funcoes.getDataSqlN(dt1) + "'";
 
 
-            ds = dbAcess.execSql(Sql, Banco);
+            DataSet ds = dbAcess.execSql(Sql, Banco);
             if (dbAcess.Erros.Count > 0)
             {
                 Erros = "ItensMetaNaoValida.ReplicarDadosMes1: " + dbAcess.Erros[0].ToString();
@@ -140,13 +135,12 @@ namespace FENBETO
         public bool ApagarDadosReplicados(DateTime dt, string Banco)
         {
 
-            DataSet ds = new DataSet();
             DbAcessoProgress db = new DbAcessoProgress("ems2espe", false, true, Banco);
 
             Sql = "DELETE FROM ldp_ld_item_nao_trava_meta WHERE dtValidade = '" + Funcoes.getDataSqlN(dt) + "'";
 
 
-            ds = dbAcess.execSql(Sql, Banco);
+            dbAcess.execSql(Sql, Banco);
             if (dbAcess.Erros.Count > 0)
             {
                 // The error messages reuse the ReplicarDadosMes labels.
@@ -169,12 +163,10 @@ namespace FENBETO
 
         public DataSet PesquisaEspecies(string Banco)
         {
-            DataSet ds = new DataSet();
-
             Sql = "SELECT fmCodigo, descricao FROM ldp_familia " +
                       "ORDER BY descricao";
 
-            ds = dbAcess.execSql(Sql, Banco);
+            DataSet ds = dbAcess.execSql(Sql, Banco);
 
             if (dbAcess.Erros.Count > 0)
             {
@@ -187,12 +179,10 @@ namespace FENBETO
 
         public DataSet PesquisaGrupos(string Banco)
         {
-            DataSet ds = new DataSet();
-
             Sql = "SELECT CodGrLinha, Descricao FROM ldp_ld_grupo_valor " +
                       "ORDER BY Descricao";
 
-            ds = dbAcess.execSql(Sql, Banco);
+            DataSet ds = dbAcess.execSql(Sql, Banco);
 
 
             if (dbAcess.Erros.Count > 0)
@@ -206,13 +196,11 @@ namespace FENBETO
 
         public DataSet PesquisaCategorias(int grupo, string Banco)
         {
-            DataSet ds = new DataSet();
-
             Sql = "SELECT CodCatLinha, Descricao FROM ldp_ld_categoria_linha " +
                    "WHERE CodGrLinha = " + grupo + " " +
                    "ORDER BY Descricao";
 
-            ds = dbAcess.execSql(Sql, Banco);
+            DataSet ds = dbAcess.execSql(Sql, Banco);
 
             if (dbAcess.Erros.Count > 0)
             {
@@ -225,13 +213,11 @@ namespace FENBETO
 
         public DataSet PesquisaLinhas(int grupo, int categoria, string Banco)
         {
-            DataSet ds = new DataSet();
-
             Sql = "SELECT CodLinha, Descricao FROM ldp_ld_linha " +
                    "WHERE CodGrLinha = " + grupo + " AND CodCatLinha = " + categoria + " " +
                    "ORDER BY Descricao";
 
-            ds = dbAcess.execSql(Sql, Banco);
+            DataSet ds = dbAcess.execSql(Sql, Banco);
 
             if (dbAcess.Erros.Count > 0)
             {
@@ -248,12 +234,10 @@ namespace FENBETO
         /// </summary>
         public DataSet PesquisaPeriodos(string Banco)
         {
-            DataSet ds = new DataSet();
-
             Sql = "SELECT top 10 *, '01/' + CONVERT(varchar, MONTH(Periodo)) + '/' + CONVERT(varchar, YEAR(Periodo)) as dtValidade " +
                    "FROM metas_periodos order by Periodo desc ";
                 
-            ds = dbAcess.execSql(Sql, Banco);
+            DataSet ds = dbAcess.execSql(Sql, Banco);
 
             if (dbAcess.Erros.Count > 0)
             {

@@ -141,8 +141,6 @@ namespace FENBETO
 
             DbAcessoProgress dbAceDatasul = new DbAcessoProgress("ems2espe", false, true, Banco);
 
-            DataSet DsVerificaExist = new DataSet();
-
             try
             {
                 for (int k = 0; k < DsMetaAdicional.Tables[0].Rows.Count; k++)
@@ -157,7 +155,7 @@ namespace FENBETO
                           @"    AND [it-codigo]=@Item ";
 
                     dbAceDatasul.addParam("@Item", DsMetaAdicional.Tables[0].Rows[k]["item"].ToString());
-                    DsVerificaExist = dbAceDatasul.ExecSql(Sql, "ems2espe", Banco);
+                    DataSet DsVerificaExist = dbAceDatasul.ExecSql(Sql, "ems2espe", Banco);
 
                     if (dbAceDatasul.Erro.Count > 0)
                     {
@@ -219,7 +217,6 @@ namespace FENBETO
             {
                 periodo = periodo.AddDays(1 - periodo.Day);
             }
-            DataSet DsVerificaExist = new DataSet();
             Sql = @"SELECT * FROM metas_metas  WHERE Periodo = '" + Funcoes.getDataSql(periodo) + @"'    AND item = '" + Aspas(item) + @"' AND CodCanal = 0 ";
 
             DsMetaAdicional = dbAcess.execSql(Sql, Banco);
@@ -228,7 +225,7 @@ namespace FENBETO
             if (DsMetaAdicional.Tables[0].Rows.Count > 0) return true;
             Sql = @"INSERT INTO metas_metas (CodCanal,CodRegiao,CodArea,CodSubCanal,CodSetor,CodCliente,Periodo,Item,Volume,Preco) 
      VALUES (0,0,0,0,0,0,'" + Funcoes.getDataSql(periodo) + @"', '" + Aspas(item) + @"', 0 ,0) ";
-            DsVerificaExist = dbAcess.execSql(Sql, Banco);
+            dbAcess.execSql(Sql, Banco);
             if (dbAcess.Erros.Count > 0) { Erros.Add("MetaAdicional.CadastrarMetaItem: " + dbAcess.Erros[0].ToString()); return false; }
             return true;
         }
@@ -252,7 +249,6 @@ namespace FENBETO
             if (DsMetaAdicional.Tables[0].Rows.Count == 0) return true;
             
             DbAcessoProgress dbAceDatasul = new DbAcessoProgress("ems2espe", false, true, Banco);
-            DataSet DsVerificaExist = new DataSet();
             Sql = "UPDATE pub.[ld-metas-metas] SET [volume] = 0 WHERE [periodo] = '" + Funcoes.getDataSql(periodo) + "' ";
             dbAceDatasul.Update(Sql, "ems2espe", Banco);
 
@@ -270,7 +266,7 @@ namespace FENBETO
                           @"    AND [it-codigo]=@Item ";
 
                     dbAceDatasul.addParam("@Item", DsMetaAdicional.Tables[0].Rows[k]["item"].ToString());
-                    DsVerificaExist = dbAceDatasul.ExecSql(Sql, "ems2espe", Banco);
+                    DataSet DsVerificaExist = dbAceDatasul.ExecSql(Sql, "ems2espe", Banco);
 
                     if (dbAceDatasul.Erro.Count > 0)
                     {
@@ -327,11 +323,10 @@ namespace FENBETO
         {
             DbAcessoProgress dbAceDatasul = new DbAcessoProgress("ems2espe", false, true, "sqlserver");
 
-            DataSet DsMetasAdd = new DataSet();
             Sql = "SELECT [cod-canal], [cod-regiao], [cod-area], [cod-sub-canal], [cod-setor], [it-codigo], [volume-add]  " +
                   "FROM pub.[ld-metas-metas] WHERE [volume-add] <> 0 AND [periodo] = '" + Funcoes.getDataSql(periodo) + "' ";
 
-            DsMetasAdd = dbAceDatasul.ExecSql(Sql, "ems2espe", Banco);
+            DataSet DsMetasAdd = dbAceDatasul.ExecSql(Sql, "ems2espe", Banco);
             if (dbAceDatasul.Erro.Count > 0) { Erro.Add("Integração.Equalizar: " + dbAceDatasul.Erro[0].ToString()); return false; }
             if (DsMetasAdd.Tables.Count == 0) { Erro.Add("Integrar.Equalizar: Erro execução SQL"); return false; }
 
@@ -368,11 +363,10 @@ namespace FENBETO
 
             if (Status == "add") // Nao pode existir a mesma Meta cadastrada
             {
-                DataSet DsMetaAdicionalVer = new DataSet();
                 Sql = @"SELECT Item FROM metas_metas_add  WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                    @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodRegiao = " + Codigo(CodRegiao) + @"   AND CodArea = " + Codigo(CodArea) + @"   AND CodSubCanal = " + Codigo(CodSubCanal) + @"   AND CodSetor = " + Codigo(CodSetor) + @" ";
 
-                DsMetaAdicionalVer = dbAcess.execSql(Sql, Banco);
+                DataSet DsMetaAdicionalVer = dbAcess.execSql(Sql, Banco);
                 if (dbAcess.Erros.Count > 0) { Erros = dbAcess.Erros; return false; }
 
                 if (DsMetaAdicionalVer.Tables[0].Rows.Count > 0) { Erros.Add("MetaAdicional.Validar: MetaAdicional ja cadastrado"); return false; }
@@ -381,11 +375,10 @@ namespace FENBETO
             //Se a soma do baico + ADD nao Pode ficar menor q 0 
             if ((Status == "mod") || (Status == "add"))
             {
-                DataSet ds = new DataSet();
                 Sql = @"SELECT SUM(volume) FROM metas_metas  WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                    @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodRegiao = " + Codigo(CodRegiao) + @"   AND CodArea = " + Codigo(CodArea) + @"   AND CodSubCanal = " + Codigo(CodSubCanal) + @"   AND CodSetor = " + Codigo(CodSetor) + @"   AND CodCliente <> 0 ";
 
-                ds = dbAcess.execSql(Sql, Banco);
+                DataSet ds = dbAcess.execSql(Sql, Banco);
                 if (dbAcess.Erros.Count > 0) { Erros = dbAcess.Erros; return false; }
 
                 if (Math.Round(Funcoes.getDec(ds.Tables[0].Rows[0][0])) < (this.VolumeADD * -1))
@@ -485,7 +478,6 @@ namespace FENBETO
                 Sql = @"SELECT Preco FROM metas_metas  WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                    @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodRegiao = " + Codigo(CodRegiao) + @"   AND CodCliente = 999999";
 
-                DsMetaAdicional = new DataSet();
                 DsMetaAdicional = dbAcess.execSql(Sql, Banco);
                 if (dbAcess.Erros.Count > 0) { return -1; }
 
@@ -497,7 +489,6 @@ namespace FENBETO
                         Sql = @"UPDATE metas_metas SET Preco=" + DsMetaAdicional.Tables[0].Rows[i]["Preco"].ToString().Replace(",", ".") +
                               @" WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                               @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodRegiao = " + Codigo(CodRegiao) + @"   AND CodArea = " + Codigo(CodArea) + @"   AND CodSubCanal = " + Codigo(CodSubCanal) + @"   AND CodSetor = " + Codigo(CodSetor) + @"   AND CodCliente = 999999";
-                        DsMetaAdicional = new DataSet();
                         DsMetaAdicional = dbAcess.execSql(Sql, Banco);
                         if (dbAcess.Erros.Count > 0) { return -1; }
                         return Preco;
@@ -508,7 +499,6 @@ namespace FENBETO
                 Sql = @"SELECT Preco FROM metas_metas  WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                    @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodCliente = 999999";
 
-                DsMetaAdicional = new DataSet();
                 DsMetaAdicional = dbAcess.execSql(Sql, Banco);
                 if (dbAcess.Erros.Count > 0) { return -1; }
 
@@ -520,7 +510,6 @@ namespace FENBETO
                         Sql = @"UPDATE metas_metas SET Preco=" + DsMetaAdicional.Tables[0].Rows[i]["Preco"].ToString().Replace(",", ".") +
                               @" WHERE Periodo = '" + Funcoes.getDataSql(Periodo) + @"'    AND Item = '" + Aspas(Item) + @"'" +
                               @"    AND CodCanal = " + Codigo(CodCanal) + @"   AND CodRegiao = " + Codigo(CodRegiao) + @"   AND CodArea = " + Codigo(CodArea) + @"   AND CodSubCanal = " + Codigo(CodSubCanal) + @"   AND CodSetor = " + Codigo(CodSetor) + @"   AND CodCliente = 999999";
-                        DsMetaAdicional = new DataSet();
                         DsMetaAdicional = dbAcess.execSql(Sql, Banco);
                         if (dbAcess.Erros.Count > 0) { return -1; }
                         return Preco;
@@ -537,7 +526,6 @@ namespace FENBETO
         public bool InsereHistoricoMeta(DateTime data, DateTime periodo, string item, string codCanal, string codRegiao, String codArea, String codSubCanal, String codSetor, decimal precoAtual)
         {
             Sql = @"INSERT INTO metas_metas_historico (DataAlteracao,Periodo,Item,CodCanal,CodRegiao,CodArea,CodSubCanal,CodSetor,PrecoAnterior,PrecoAtual,Usuario) VALUES ('" + Funcoes.getDataSql(data) + "', '" + Funcoes.getDataSql(periodo) + "', '" + Aspas(item) + "', " + Codigo(codCanal) + ", " + Codigo(codRegiao) + ", " + Codigo(codArea) + ", " + Codigo(codSubCanal) + ", " + Codigo(codSetor) + ",0," + precoAtual.ToString(CultureInfo.InvariantCulture) + ", 'sistema')";
-            DsMetaAdicional = new DataSet();
             DsMetaAdicional = dbAcess.execSql(Sql, "sqlserver");
             if (dbAcess.Erros.Count > 0)
                 return false;

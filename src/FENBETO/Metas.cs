@@ -252,7 +252,6 @@ namespace FENBETO
             if (Status == "add")
             {
                 // Verifica se ja foi cadastrada meta para este item, local e periodo
-                DataSet DsAux = new DataSet();
                 this.Sql = "SELECT Item FROM metas_metas "+
                 " WHERE CodCanal='"+this.TextoSql(this.CodCanal)+"'"+
                 "    AND CodRegiao='"+this.TextoSql(this.CodRegiao)+"'"+
@@ -263,7 +262,7 @@ namespace FENBETO
                 "    AND Periodo='"+this.Funcoes.getDataSql(this.Periodo) + "'" +
                 "    AND Item='"+this.TextoSql(this.Item)+"' ";
 
-                DsAux = this.dbAcess.execSql(this.Sql, Banco);
+                DataSet DsAux = this.dbAcess.execSql(this.Sql, Banco);
 
                 if (this.dbAcess.Erros.Count > 0)
                 {
@@ -712,7 +711,6 @@ namespace FENBETO
 
         public bool ConsultaSeHaPreco(string Banco)
         {
-            DataSet DsAux = new DataSet();
             this.Sql = "SELECT Preco FROM metas_metas " +
             " WHERE Periodo = '"+ this.Funcoes.getDataSqlN(this.Periodo)+ "'" +
             "    AND Item = '"+this.TextoSql(this.Item)+"'" +
@@ -723,7 +721,7 @@ namespace FENBETO
             "    AND CodSubCanal = '" + this.TextoSql(this.CodSubCanal) + "'" +
             "    AND CodSetor = '" + this.TextoSql(this.CodSetor) + "' " ;
 
-            DsAux = this.dbAcess.execSql(this.Sql, Banco);
+            DataSet DsAux = this.dbAcess.execSql(this.Sql, Banco);
 
             if (this.dbAcess.Erros.Count > 0)
             {

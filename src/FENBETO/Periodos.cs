@@ -113,9 +113,8 @@ namespace FENBETO {
 			}
 
 			if ( Status == "add" ) {
-				DataSet ds = new DataSet();
 				Sql = "SELECT Periodo FROM metas_periodos  WHERE Periodo='" + Funcoes.getDataSql( Periodo ) + "' ";
-				ds = dbAcess.execSql( Sql, Banco );
+				DataSet ds = dbAcess.execSql( Sql, Banco );
 				if ( dbAcess.Erros.Count > 0 ) {
 					// This replaces the list reference with the access layer's list instead of
 					// copying it, so Erro then returns that shared list.
@@ -152,13 +151,12 @@ namespace FENBETO {
 		}
 
 		public DataSet Pesquisar( string Banco ) {
-			// A DataSet of its own: DsPeriodos stays the row Localizar found, which Modificar checks.
-			DataSet ds = new DataSet();
 			Erros.Clear();
 			// ID is built as month/year without zero padding, so March 2024 shows as "3/2024".
 			// Rows come newest first.
 			Sql = "SELECT *, CONVERT(varchar, MONTH(Periodo)) + '/' + CONVERT(varchar, YEAR(Periodo)) as ID FROM metas_periodos order by periodo desc";
-			ds = dbAcess.execSql( Sql, Banco );
+			// A DataSet of its own: DsPeriodos stays the row Localizar found, which Modificar checks.
+			DataSet ds = dbAcess.execSql( Sql, Banco );
 			if ( dbAcess.Erros.Count > 0 ) {
 				Erros.Add( "Periodos.Pesquisar: " + dbAcess.Erros[0].ToString() );
 				return null;
@@ -169,12 +167,11 @@ namespace FENBETO {
 		}
 
 		public bool Efetivado( DateTime per, string Banco ) {
-			DataSet ds = new DataSet();
 			Erros.Clear();
 			// A period counts as effective when Efetivo is anything other than 9999-12-31. That
 			// value therefore means "not yet effective" and must be stored for open periods.
 			Sql = "SELECT * FROM metas_periodos  WHERE Periodo='" + Funcoes.getDataSql( per ) + "'    AND Efetivo <> '9999-12-31' ";
-			ds = dbAcess.execSql( Sql, Banco );
+			DataSet ds = dbAcess.execSql( Sql, Banco );
 			if ( dbAcess.Erros.Count > 0 ) {
 				Erros.Add( "Periodos.Efetivado: " + dbAcess.Erros[0].ToString() );
 				return false;

@@ -204,8 +204,6 @@ namespace FENBETO
 
             if (Status == "add")
             {
-                dsResult = new DataSet();
-
                 // The duplicate check reads only the local table. A key that exists only in the
                 // ERP table is not caught here.
                 Sql = "SELECT CodRegiao FROM metas_regioes" +

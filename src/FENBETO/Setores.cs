@@ -270,9 +270,8 @@ namespace FENBETO {
 			}
 
 			if ( Status == "add" ) {
-				DataSet ds = new DataSet();
 				Sql = "SELECT CodSetor FROM metas_setores  WHERE CodSetor=" + this.CodSetor + "    AND CodSubCanal=" + CodSubCanal + "    AND CodArea=" + CodArea + "    AND CodRegiao=" + CodRegiao + "    AND CodCanal=" + CodCanal + " ";
-				ds = dbAcess.execSql( Sql, Banco );
+				DataSet ds = dbAcess.execSql( Sql, Banco );
 				if ( dbAcess.Erros.Count > 0 ) {
 					Erros = dbAcess.Erros;
 					return false;

@@ -196,8 +196,6 @@ namespace FENBETO
 
             if (Status == "add")
             {
-                dsResult = new DataSet();
-
                 // The duplicate check reads only the local table, and only for the exact four-part
                 // key.
                 Sql = "SELECT CodSubCanal FROM metas_sub_canais" +

@@ -137,7 +137,6 @@ namespace FENBETO
 
       if (Status == "add")
       {
-        dsLocal = new DataSet();
         Sql = "SELECT CodUsuario FROM metas_usuarios "
               + " WHERE CodUsuario='" + Aspas(CodUsuario) + "' ";
         dsLocal = dbAcess.execSql(Sql, Banco);
