@@ -231,8 +231,7 @@ namespace FENBETO
       }
 
       // Zero rows yields false with an error message, and Modificar then refuses to run.
-      bool exec = CarregaAtributos();
-      if (!exec)
+      if (!CarregaAtributos())
         return false;
 
       return true;
@@ -284,8 +283,7 @@ namespace FENBETO
       Erros.Clear();
       Usuarios usuarios = new Usuarios();
       usuarios.CodUsuario = usuario;
-      bool local = usuarios.Localizar(Banco);
-      if (!local)
+      if (!usuarios.Localizar(Banco))
       {
         Sql = "SELECT 9999999 as codCanal, '' as Descricao, '' as responsavel, 'S' as situacao ";
       }

@@ -402,8 +402,7 @@ namespace FENBETO
             DsMetaAdicional = dbAcess.execSql(Sql, Banco);
             if (dbAcess.Erros.Count > 0) { Erros.Add("MetaAdicional.Localizar: " + dbAcess.Erros[0].ToString()); return false; }
 
-            bool retorno = CarregaAtributos();
-            if (!retorno)
+            if (!CarregaAtributos())
                 return false;
             return true;
         }

@@ -141,8 +141,7 @@ namespace FENBETO {
 				Erros.Add( "Periodos.Localizar: " + dbAcess.Erros[0].ToString() );
 				return false;
 			} else {
-				bool Ret = this.CarregaAtributos();
-				if ( !Ret ) {
+				if ( !this.CarregaAtributos() ) {
 					return false;
 				} else {
 					return true;

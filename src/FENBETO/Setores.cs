@@ -297,8 +297,7 @@ namespace FENBETO {
 				Erros.Add( "Setores.Localizar: " + dbAcess.Erros[0].ToString() );
 				return false;
 			} else {
-				bool Ret = this.CarregaAtributos();
-				if ( !Ret ) {
+				if ( !this.CarregaAtributos() ) {
 					return false;
 				} else {
 					return true;

@@ -179,8 +179,7 @@ namespace FENBETO
         return false;
       }
 
-      bool exec = CarregaAtributos();
-      if (!exec)
+      if (!CarregaAtributos())
         return false;
 
       return true;
