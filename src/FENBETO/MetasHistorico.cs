@@ -14,7 +14,7 @@ namespace FENBETO
         private string Sql = "";
         private DbAcesso dbAcess = new DbAcesso();
         private Funcoes funcoes = new Funcoes();
-        private DataSet select = new DataSet();
+        private DataSet DsPreco = new DataSet();
         private ArrayList Erros = new ArrayList();
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace FENBETO
                 " and CodCliente = 999999 and Periodo = '"+funcoes.getDataSql(Periodo)+"' and Item = '"+Aspas(Item)+"' ";
             
 
-            select = dbAcess.execSql(Sql, Banco);
+            DsPreco = dbAcess.execSql(Sql, Banco);
 
             if (dbAcess.Erros.Count > 0)
             {
@@ -118,12 +118,12 @@ namespace FENBETO
                 return 0;
             }
 
-            if (select.Tables.Count == 0 || select.Tables[0].Rows.Count == 0)
+            if (DsPreco.Tables.Count == 0 || DsPreco.Tables[0].Rows.Count == 0)
             {
                 return 0;
             }
             // Only the first matching row is used.
-            return funcoes.getDec(select.Tables[0].Rows[0]["Preco"].ToString());
+            return funcoes.getDec(DsPreco.Tables[0].Rows[0]["Preco"].ToString());
         }
 
     public ArrayList Erro { get { return Erros; } set { Erros = value; } }
